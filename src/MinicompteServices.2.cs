@@ -7,8 +7,6 @@ using System.Configuration;
 using Minicompte.DTO;
 using Minicompte.BOJ;
 using System.Web;
-using System.Web.Http;
-using Minicompte.WCF.Models;
 using System.Security.Cryptography;
 using System.Data.SqlClient;
 using Minicompte.DTO.Common;

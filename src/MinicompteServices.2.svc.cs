@@ -11,6 +11,7 @@ using Minicompte.WSBLL;
 using Minicompte.WSTOOLS;
 using System.Configuration;
 using clsToken = Minicompte.DTO.clsToken;
+using clsCompteutilisateurs = Minicompte.DTO.clsCompteutilisateurs;
 namespace Minicompte.WCF
 {
     /// <summary>

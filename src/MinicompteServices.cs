@@ -13,12 +13,8 @@ using Minicompte.WSBLL;
 using Minicompte.BOJ;
 using Minicompte.DTO;
 using Minicompte.DTO.Common;
-using Minicompte.WSTOOLS.Dechiffrement;
-using Minicompte.WCF.EnvoiEmail;
 using System.Xml.Serialization;
 using WEB.WSTOOLS.clsDate;
-using WEB.WSTOOLS.clsNombre;
-using Minicompte.WCF.Tools;
 using Minicompte.WSTOOLS.clsChaineCaractere;
 using System.Web.Configuration;
 using Common = Minicompte.DTO.Common;
@@ -106,6 +102,7 @@ namespace Minicompte.WCF
                 clsResultatOperation1 Obj = new clsResultatOperation1();
                 clsTontinewebWSBLL clsTontinewebWSBLL = new clsTontinewebWSBLL();
                 clsDonnee.vogCleCryptage = clsObjetEnvoi.OE_D;
+                listeVal = clsTontinewebWSBLL.pvgMessageErreur(clsDonnee, LG_CODELANGUE, "TON0001");
                 Obj.SL_CODEMESSAGE = listeVal[0].SL_CODEMESSAGE;
                 Obj.SL_RESULTAT = listeVal[0].SL_RESULTAT;
                 Obj.SL_MESSAGE = listeVal[0].SL_MESSAGE;
@@ -124,6 +121,7 @@ namespace Minicompte.WCF
                 clsResultatOperation1 Obj = new clsResultatOperation1();
                 clsTontinewebWSBLL clsTontinewebWSBLL = new clsTontinewebWSBLL();
                 clsDonnee.vogCleCryptage = clsObjetEnvoi.OE_D;
+                listeVal = clsTontinewebWSBLL.pvgMessageErreur(clsDonnee, LG_CODELANGUE, "TON0002");
                 Obj.SL_CODEMESSAGE = listeVal[0].SL_CODEMESSAGE;
                 Obj.SL_RESULTAT = listeVal[0].SL_RESULTAT;
                 Obj.SL_MESSAGE = listeVal[0].SL_MESSAGE;
@@ -136,6 +134,7 @@ namespace Minicompte.WCF
                 clsResultatOperation1 Obj = new clsResultatOperation1();
                 clsTontinewebWSBLL clsTontinewebWSBLL = new clsTontinewebWSBLL();
                 clsDonnee.vogCleCryptage = clsObjetEnvoi.OE_D;
+                listeVal = clsTontinewebWSBLL.pvgMessageErreur(clsDonnee, LG_CODELANGUE, "TON0003");
                 Obj.SL_CODEMESSAGE = listeVal[0].SL_CODEMESSAGE;
                 Obj.SL_RESULTAT = listeVal[0].SL_RESULTAT;
                 Obj.SL_MESSAGE = listeVal[0].SL_MESSAGE;
@@ -148,6 +147,7 @@ namespace Minicompte.WCF
                 clsResultatOperation1 Obj = new clsResultatOperation1();
                 clsTontinewebWSBLL clsTontinewebWSBLL = new clsTontinewebWSBLL();
                 clsDonnee.vogCleCryptage = clsObjetEnvoi.OE_D;
+                listeVal = clsTontinewebWSBLL.pvgMessageErreur(clsDonnee, LG_CODELANGUE, "TON0004");
                 Obj.SL_CODEMESSAGE = listeVal[0].SL_CODEMESSAGE;
                 Obj.SL_RESULTAT = listeVal[0].SL_RESULTAT;
                 Obj.SL_MESSAGE = listeVal[0].SL_MESSAGE;
@@ -164,6 +164,7 @@ namespace Minicompte.WCF
 
                 clsResultatOperation1 Obj = new clsResultatOperation1();
                 clsTontinewebWSBLL clsTontinewebWSBLL = new clsTontinewebWSBLL();
+                listeVal = clsTontinewebWSBLL.pvgVerifierUtilisateur(clsDonnee, LG_CODELANGUE, SL_LOGIN, SL_MOTDEPASSE);
                 if (listeVal[0].SL_RESULTAT == "FALSE")
                 {
                     Obj.SL_CODEMESSAGE = listeVal[0].SL_CODEMESSAGE;
@@ -176,6 +177,7 @@ namespace Minicompte.WCF
                 liste = clsTontinewebWSBLL.pvgVersementTontine(clsDonnee, LG_CODELANGUE, AG_CODEAGENCE, TE_CODESMSTYPEOPERATION,
                     EJ_CODEEPARGNANTJOURNALIER, CT_CODECARTE, OE_PARAM, STICKER, ST_STICKERCODE1, ST_STICKERCODE2, MC_NOMTIERS,
                     PI_CODEPIECE, MC_NUMPIECETIERS, MONTANT, SM_TELEPHONE, DATEJOURNEE, OP_CODEOPERATEUR, SIGNATURE, TYPEOPERATION);
+                clsObjetRetour.SetValue(liste[0].SL_RESULTAT == "TRUE", null, liste[0].SL_MESSAGE);
 
             }            
             catch (SqlException ex)
