@@ -59,8 +59,11 @@ namespace Minicompte.WSBLL
             {
                 case "0":
                     for (int i = 0; i < vapCles.Length; i++)
-                        if (pvpValeur(clsObjet, vapCles[i]) == null || string.Empty.Equals(pvpValeur(clsObjet, vapCles[i])))
+                    {
+                        object vlpCle = pvpValeur(clsObjet, vapCles[i]);
+                        if (vlpCle == null || string.Empty.Equals(vlpCle))
                             typeof(T).GetProperty(vapCles[i]).SetValue(clsObjet, pvpCodeSuivant(clsDonnee, clsObjet, i));
+                    }
                     return clsDonnee.pvgExecuterRequete("INSERT INTO " + vapTable + " (" + string.Join(", ", vlpColonnes) + ") VALUES ("
                         + string.Join(", ", vlpColonnes.Select((c, i) => "@p" + i)) + ")",
                         vlpColonnes.Select(c => pvpValeur(clsObjet, c)).ToArray());

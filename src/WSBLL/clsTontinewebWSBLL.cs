@@ -46,13 +46,14 @@ namespace Minicompte.WSBLL
             string EJ_CODEEPARGNANTJOURNALIER, string CT_CODECARTE, string OE_PARAM, string STICKER, string ST_STICKERCODE1, string ST_STICKERCODE2, string MC_NOMTIERS,
             string PI_CODEPIECE, string MC_NUMPIECETIERS, string MONTANT, string SM_TELEPHONE, string DATEJOURNEE, string OP_CODEOPERATEUR, string SIGNATURE, string TYPEOPERATION)
         {
+            DateTime vlpJournee = DateTime.Parse(DATEJOURNEE);
             clsMouvements clsMouvements = new clsMouvements
             {
                 AN_CODEANTENNE = AG_CODEAGENCE,
-                MO_DATEPIECE = DateTime.Parse(DATEJOURNEE),
+                MO_DATEPIECE = vlpJournee,
                 CO_CODECOMPTE = EJ_CODEEPARGNANTJOURNALIER,
                 AG_CODEAGENT = OP_CODEOPERATEUR,
-                MO_DATESAISIE = DateTime.Parse(DATEJOURNEE),
+                MO_DATESAISIE = vlpJournee,
                 MO_REFERENCEPIECE = CT_CODECARTE,
                 MO_LIBELLE = "Versement tontine",
                 MO_MONTANTDEBIT = 0,
