@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using System.Configuration;
 using Minicompte.DTO;
@@ -305,9 +306,9 @@ namespace Minicompte.WCF
     }
         /// <summary>
         /// Validates and then saves a batch of abbreviation records in one transaction. Unlike the
-        /// list methods, it returns only lstclsAbreviationcompte[0]. That is the first element's
-        /// success entry, or the first error entry if nothing succeeded before the failure. Results
-        /// for later elements are built but are not returned.
+        /// list methods, it returns only the last entry of lstclsAbreviationcompte. That is the
+        /// success entry when every element was saved, or the error entry of the failure that rolled
+        /// the batch back. An empty batch returns null.
         /// </summary>
         public Minicompte.DTO.clsAbreviationcompte pvgMajAbreviationcompte(List<Minicompte.DTO.clsAbreviationcompte> Objets)
     {
@@ -462,6 +463,7 @@ namespace Minicompte.WCF
             }
             catch (SqlException sqlex)
             {
+                clsObjetRetour.OR_BOOLEEN = false;
                 Minicompte.DTO.clsAbreviationcompte clsAbreviationcompte = new Minicompte.DTO.clsAbreviationcompte();
                 clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                 clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
@@ -470,6 +472,7 @@ namespace Minicompte.WCF
             }
             catch (Exception ex)
             {
+                clsObjetRetour.OR_BOOLEEN = false;
                 Minicompte.DTO.clsAbreviationcompte clsAbreviationcompte = new Minicompte.DTO.clsAbreviationcompte();
                 clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                 clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
@@ -483,7 +486,7 @@ namespace Minicompte.WCF
                 clsDonnee.pvgTerminerTransaction(!clsObjetRetour.OR_BOOLEEN);
             }
 
-        return lstclsAbreviationcompte[0];
+        return lstclsAbreviationcompte.LastOrDefault();
 
     }
 

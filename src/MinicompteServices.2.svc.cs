@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
@@ -257,13 +258,13 @@ namespace Minicompte.WCF
                     var clsBLL = new clsTokenWSBLL();
                     var clsToken = new Minicompte.BOJ.clsToken();
             
-                    clsToken.TK_DUREETOKEN = int.Parse(obj.TK_DUREETOKEN);
+                    clsToken.TK_DUREETOKEN = string.IsNullOrEmpty(obj.TK_DUREETOKEN) ? (int?)null : int.Parse(obj.TK_DUREETOKEN);
                     clsToken.AN_CODEANTENNE = obj.AN_CODEANTENNE;
                     clsToken.AG_CODEAGENT = obj.AG_CODEAGENT;
                     clsToken.TK_CODETOKEN = obj.TK_CODETOKEN;
                     clsToken.TK_TOKEN = obj.TK_TOKEN;
-                    clsToken.TK_DATESAISIE = DateTime.Parse(obj.TK_DATESAISIE);
-                    clsToken.TK_DATECLOTURE = DateTime.Parse(obj.TK_DATECLOTURE);
+                    clsToken.TK_DATESAISIE = string.IsNullOrEmpty(obj.TK_DATESAISIE) ? DateTime.MinValue : DateTime.Parse(obj.TK_DATESAISIE);
+                    clsToken.TK_DATECLOTURE = string.IsNullOrEmpty(obj.TK_DATECLOTURE) ? DateTime.MinValue : DateTime.Parse(obj.TK_DATECLOTURE);
                     clsToken.TYPEOPERATION = obj.clsObjetEnvoi.TYPEOPERATION;
 
                     clsRetour.SetValue(true,clsBLL.pvgMiseajour(clsDonnee, clsToken, clsenvoi), "Mise à jour effectuée !!!");
@@ -284,6 +285,7 @@ namespace Minicompte.WCF
             }
             catch (SqlException sqlEx)
             {
+                clsRetour.OR_BOOLEEN = false;
                 var clstoken = new clsToken();
                 clstoken.clsResultat = new clsResultat();
                 clstoken.clsResultat.SL_RESULTAT = "FALSE";
@@ -292,6 +294,7 @@ namespace Minicompte.WCF
             }
             catch (Exception ex)
             {
+                clsRetour.OR_BOOLEEN = false;
                 var clstoken = new clsToken();
                 clstoken.clsResultat = new clsResultat();
                 clstoken.clsResultat.SL_RESULTAT = "FALSE";
@@ -303,7 +306,7 @@ namespace Minicompte.WCF
                 clsDonnee.pvgTerminerTransaction(!clsRetour.OR_BOOLEEN);
             }
 
-            return clsTokens[0];
+            return clsTokens.LastOrDefault();
         }
         public List<clsToken> pvgListeToken(List<clsObjetEnvoiListe> Objets)
         {

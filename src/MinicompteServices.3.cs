@@ -4,6 +4,7 @@ using Minicompte.WSBLL;
 using Minicompte.WSTOOLS;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.Data;
@@ -201,8 +202,8 @@ namespace Minicompte.WCF
                         CO_CODECOMPTE = item.CO_CODECOMPTE,
                         CO_NUMSEQUENCE = item.CO_NUMSEQUENCE,
                         CO_INTITULECOMPTE = item.CO_INTITULECOMPTE,
-                        CO_DATESAISIECOMPTE = DateTime.Parse(item.CO_DATESAISIECOMPTE),
-                        CO_DATECLOTURECOMPTE = DateTime.Parse(item.CO_DATECLOTURECOMPTE),
+                        CO_DATESAISIECOMPTE = string.IsNullOrEmpty(item.CO_DATESAISIECOMPTE) ? DateTime.MinValue : DateTime.Parse(item.CO_DATESAISIECOMPTE),
+                        CO_DATECLOTURECOMPTE = string.IsNullOrEmpty(item.CO_DATECLOTURECOMPTE) ? DateTime.MinValue : DateTime.Parse(item.CO_DATECLOTURECOMPTE),
                         TYPEOPERATION = item.clsObjetEnvoi.TYPEOPERATION
                     };
 
@@ -211,7 +212,7 @@ namespace Minicompte.WCF
                     objRetour.SetValue(true, vClsCompteW.pvgMiseajour(clsDonnee, vObjet, vObjetEnvoi), "Mise à jour effectuée !!!");
 
                     // A SUCCESS entry is added for each item that comes back with OR_BOOLEEN set.
-                    // With several items, only the first entry in the list reaches the caller.
+                    // With several items, only the last entry in the list reaches the caller.
                     if (objRetour.OR_BOOLEEN)
                     {
                         var vClsCompte_SUCCESS = new clsCompte();
@@ -228,6 +229,7 @@ namespace Minicompte.WCF
 
             catch (SqlException vErreur)
             {
+                objRetour.OR_BOOLEEN = false;
                 var vClsCompte_GNE0001 = new clsCompte();
                 vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
                 {
@@ -238,6 +240,7 @@ namespace Minicompte.WCF
             }
             catch (System.Exception vErreur)
             {
+                objRetour.OR_BOOLEEN = false;
                 var vClsCompte_GNE0001 = new clsCompte();
                 vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
                 {
@@ -249,14 +252,14 @@ namespace Minicompte.WCF
             finally
             {
                 // The negation of OR_BOOLEEN is passed when the transaction is closed. The state
-                // left by the last SetValue therefore decides how the whole batch ends, not each
-                // item separately.
+                // left by the last SetValue, or cleared by a catch block, therefore decides how the
+                // whole batch ends, not each item separately.
                 clsDonnee.pvgTerminerTransaction(!objRetour.OR_BOOLEEN);
             }
 
-            // Only index 0 is returned. After at least one success this is the first SUCCESS
-            // entry, even if a later item raised an exception.
-            return vClsCompte[0];
+            // Only the last entry is returned: a SUCCESS entry when every item was saved, or the
+            // error entry when an item raised an exception. An empty batch returns null.
+            return vClsCompte.LastOrDefault();
         }
 
 
@@ -561,7 +564,7 @@ namespace Minicompte.WCF
         /// <summary>
         /// Saves a batch of user account types. It follows the same pattern as pvgMajCompte: every
         /// item is validated first, all writes happen in one transaction, and the caller receives
-        /// only the first result entry.
+        /// only the last result entry.
         /// </summary>
         public clsTypecompteutilisateur pvgMajTypeCompteUtilisateur(List<clsTypecompteutilisateur> Objets)
         {
@@ -670,6 +673,7 @@ namespace Minicompte.WCF
 
             catch (SqlException vErreur)
             {
+                objRetour.OR_BOOLEEN = false;
                 var vClsTypecompteutilisateur_GNE0001 = new clsTypecompteutilisateur();
                 vClsTypecompteutilisateur_GNE0001.clsResultat = new DTO.Common.clsResultat()
                 {
@@ -680,6 +684,7 @@ namespace Minicompte.WCF
             }
             catch (System.Exception vErreur)
             {
+                objRetour.OR_BOOLEEN = false;
                 var vClsTypecompteutilisateur_GNE0001 = new clsTypecompteutilisateur();
                 vClsTypecompteutilisateur_GNE0001.clsResultat = new DTO.Common.clsResultat()
                 {
@@ -695,9 +700,8 @@ namespace Minicompte.WCF
                 clsDonnee.pvgTerminerTransaction(!objRetour.OR_BOOLEEN);
             }
 
-            // With several items, or with a success followed by an exception, the caller sees only
-            // the first entry added.
-            return vClsTypecompteutilisateur[0];
+            // With a success followed by an exception, the caller sees the error entry added last.
+            return vClsTypecompteutilisateur.LastOrDefault();
         }
     }
 }

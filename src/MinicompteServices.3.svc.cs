@@ -3,6 +3,7 @@ using Minicompte.WSBLL;
 using Minicompte.WSTOOLS;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
@@ -199,11 +200,11 @@ namespace Minicompte.WCF
                     BOJclsMouvements.MO_NUMSEQUENCE = dtoTM.MO_NUMSEQUENCE;
                     BOJclsMouvements.CO_CODECOMPTE = dtoTM.CO_CODECOMPTE;
                     BOJclsMouvements.AG_CODEAGENT = dtoTM.AG_CODEAGENT;
-                    BOJclsMouvements.MO_DATESAISIE = DateTime.Parse(dtoTM.MO_DATESAISIE);
+                    BOJclsMouvements.MO_DATESAISIE = String.IsNullOrEmpty(dtoTM.MO_DATESAISIE) ? DateTime.MinValue : DateTime.Parse(dtoTM.MO_DATESAISIE);
                     BOJclsMouvements.MO_REFERENCEPIECE = dtoTM.MO_REFERENCEPIECE;
                     BOJclsMouvements.MO_LIBELLE = dtoTM.MO_LIBELLE;
-                    BOJclsMouvements.MO_MONTANTDEBIT = double.Parse(dtoTM.MO_MONTANTDEBIT);
-                    BOJclsMouvements.MO_MONTANTCREDIT = double.Parse(dtoTM.MO_MONTANTCREDIT);
+                    BOJclsMouvements.MO_MONTANTDEBIT = String.IsNullOrEmpty(dtoTM.MO_MONTANTDEBIT) ? 0 : double.Parse(dtoTM.MO_MONTANTDEBIT);
+                    BOJclsMouvements.MO_MONTANTCREDIT = String.IsNullOrEmpty(dtoTM.MO_MONTANTCREDIT) ? 0 : double.Parse(dtoTM.MO_MONTANTCREDIT);
                     BOJclsMouvements.MO_ANNULATION = dtoTM.MO_ANNULATION;
                     BOJclsMouvements.TYPEOPERATION = dtoTM.clsObjetEnvoi.TYPEOPERATION;
                     clsObjetRetour.SetValue(true, clsMouvementsWSBLL.pvgMiseajour(clsDonnee, BOJclsMouvements, clsObjetEnvoi), "Mise à jour effectuée !!!");
@@ -220,6 +221,7 @@ namespace Minicompte.WCF
             }
             catch (SqlException sqlEx)
             {
+                clsObjetRetour.OR_BOOLEEN = false;
                 DTO.clsMouvements _clsMouvement = new DTO.clsMouvements();
                 _clsMouvement.clsResultat = new DTO.Common.clsResultat();
                 _clsMouvement.clsResultat.SL_RESULTAT = "FALSE";
@@ -228,6 +230,7 @@ namespace Minicompte.WCF
             }
             catch (Exception ex)
             {
+                clsObjetRetour.OR_BOOLEEN = false;
                 var _clsMouvement = new DTO.clsMouvements();
                 _clsMouvement.clsResultat = new DTO.Common.clsResultat();
                 _clsMouvement.clsResultat.SL_RESULTAT = "FALSE";
@@ -240,7 +243,7 @@ namespace Minicompte.WCF
                 clsDonnee.pvgTerminerTransaction(!clsObjetRetour.OR_BOOLEEN);
             }
 
-            return _clsMouvements[0];
+            return _clsMouvements.LastOrDefault();
         }
 
         public List<DTO.clsMouvements> pvgListeMouvement(List<DTO.Common.clsObjetEnvoiListe> Objets)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using System.Configuration;
@@ -241,7 +242,7 @@ namespace Minicompte.WCF
                     clsCompteutilisateurs.TU_CODETYPECOMPTEUTILISATEUR = items.TU_CODETYPECOMPTEUTILISATEUR;
                     clsCompteutilisateurs.CU_LOGIN = items.CU_LOGIN;
                     clsCompteutilisateurs.CU_PWD = items.CU_PWD;
-                    clsCompteutilisateurs.CU_DATESAISIE = DateTime.Parse(items.CU_DATESAISIE);
+                    clsCompteutilisateurs.CU_DATESAISIE = string.IsNullOrEmpty(items.CU_DATESAISIE) ? DateTime.MinValue : DateTime.Parse(items.CU_DATESAISIE);
                     clsCompteutilisateurs.TYPEOPERATION = items.clsObjetEnvoi.TYPEOPERATION;
                     
                     clsReturn.SetValue(true, clsCompteutilisateursWSBLL.pvgMiseajour(clsDonnee, clsCompteutilisateurs, clsObjetEnvoi), "Mise à jour effectuée !!!");
@@ -256,6 +257,7 @@ namespace Minicompte.WCF
             }
             catch (SqlException ex1)
             {
+                clsReturn.OR_BOOLEEN = false;
                 listretour.Add(new DTO.clsCompteutilisateurs
                 {
                     clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex1.Message }
@@ -264,6 +266,7 @@ namespace Minicompte.WCF
             }
             catch (Exception ex2)
             {
+                clsReturn.OR_BOOLEEN = false;
                 listretour.Add(new DTO.clsCompteutilisateurs
                 {
                     clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex2.Message }
@@ -274,7 +277,7 @@ namespace Minicompte.WCF
             {
                 clsDonnee.pvgTerminerTransaction(!clsReturn.OR_BOOLEEN);
             }
-            return listretour[0];
+            return listretour.LastOrDefault();
         }
 
 
@@ -322,7 +325,7 @@ namespace Minicompte.WCF
                                     AG_CODEAGENT = dr["AG_CODEAGENT"].ToString(),
                                     TU_CODETYPECOMPTEUTILISATEUR = dr["TU_CODETYPECOMPTEUTILISATEUR"].ToString(),
                                     CU_LOGIN = dr["CU_LOGIN"].ToString(),
-                                    CU_PWD = dr["CU_PWD"].ToString(),
+                                    CU_PWD = string.Empty,
                                     CU_DATESAISIE = dr["CU_DATESAISIE"].ToString()
                                 });
                             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
@@ -312,6 +313,7 @@ namespace Minicompte.WCF
             }            
             catch (SqlException ex)
             {                
+                clsObjetRetour.OR_BOOLEEN = false;
                 clsEtablissement obj = new clsEtablissement();
                 obj.clsResultat = new Common.clsResultat();
                 obj.clsResultat.SL_RESULTAT = "FALSE";
@@ -320,6 +322,7 @@ namespace Minicompte.WCF
             }
             catch (Exception ex)
             {
+                clsObjetRetour.OR_BOOLEEN = false;
                 clsEtablissement obj = new clsEtablissement();
                 obj.clsResultat = new Common.clsResultat();
                 obj.clsResultat.SL_RESULTAT = "FALSE";
@@ -327,7 +330,7 @@ namespace Minicompte.WCF
                 liste.Add(obj);
             }
             finally { clsDonnee.pvgTerminerTransaction(!clsObjetRetour.OR_BOOLEEN); }
-            return liste[0];
+            return liste.LastOrDefault();
         }
 
         public List<clsEtablissement> pvgListeEtablissement(List<clsObjetEnvoiListe> Objets)

@@ -1,6 +1,7 @@
 using Minicompte.BOJ;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ServiceModel;
 using System.Configuration;
 using System.Data;
@@ -171,6 +172,7 @@ namespace Minicompte.WCF
             {
                 // The SQL error code is left unset here, unlike the validation and success paths;
                 // only the result flag and the exception message are filled.
+                lclsObjetRetour.OR_BOOLEEN = false;
                 clsAntenne lclsErreurClient = new clsAntenne();
                 lclsErreurClient.clsResultat = new clsResultat();
                 lclsErreurClient.clsResultat.SL_RESULTAT = "FALSE";
@@ -179,6 +181,7 @@ namespace Minicompte.WCF
             }
             catch (Exception l_Ex)
             {
+                lclsObjetRetour.OR_BOOLEEN = false;
                 clsAntenne lclsErreurClient = new clsAntenne();
                 lclsErreurClient.clsResultat = new clsResultat();
                 lclsErreurClient.clsResultat.SL_RESULTAT = "FALSE";
@@ -189,16 +192,14 @@ namespace Minicompte.WCF
             {
                 // The argument is the negation of the last result flag, so when the flag is false
                 // (the initial value, or a failed call) the transaction is ended with true, and
-                // when it is true the transaction is ended with false. If an exception is thrown
-                // before SetValue runs for any entry, the flag is still at its initial value when
-                // this line runs.
+                // when it is true the transaction is ended with false. Both catch blocks clear the
+                // flag, so an exception rolls back the whole batch.
                 clsDonnee.pvgTerminerTransaction(!lclsObjetRetour.OR_BOOLEEN);
             }
-            // Only the first entry of the list is returned, so in a batch of several entries the
-            // caller sees the outcome of the first one alone. If the batch succeeded partway and
-            // then threw, the success message of the first entry hides the later error. With an
-            // empty input list nothing is added and indexing element zero throws.
-            return lclsListAntenne[0];
+            // Only the last entry of the list is returned. If the batch succeeded partway and then
+            // threw, that is the error entry. With an empty input list nothing is added and null
+            // is returned.
+            return lclsListAntenne.LastOrDefault();
         }
 
         /// <summary>
@@ -598,6 +599,7 @@ namespace Minicompte.WCF
             }
             catch (System.Data.SqlClient.SqlException l_sqlEx)
             {
+                lclsObjetRetour.OR_BOOLEEN = false;
                 clsAgent lclsErreurClient = new clsAgent();
                 lclsErreurClient.clsResultat = new clsResultat();
                 lclsErreurClient.clsResultat.SL_RESULTAT = "FALSE";
@@ -606,6 +608,7 @@ namespace Minicompte.WCF
             }
             catch (Exception l_Ex)
             {
+                lclsObjetRetour.OR_BOOLEEN = false;
                 clsAgent lclsErreurClient = new clsAgent();
                 lclsErreurClient.clsResultat = new clsResultat();
                 lclsErreurClient.clsResultat.SL_RESULTAT = "FALSE";
@@ -616,9 +619,9 @@ namespace Minicompte.WCF
             {
                 clsDonnee.pvgTerminerTransaction(!lclsObjetRetour.OR_BOOLEEN);
             }
-            // Only the first result is returned, so for several agents the caller sees the first
-            // outcome only, and an empty input list makes this index throw.
-            return lclsListAgent[0];
+            // Only the last result is returned, so for several agents the caller sees the error
+            // if one was raised, and an empty input list returns null.
+            return lclsListAgent.LastOrDefault();
         }
         #endregion
     }

@@ -93,7 +93,7 @@ namespace Minicompte.BOJ
     public class clsToken
     {
         public string TK_CODETOKEN { get; set; }
-        public int TK_DUREETOKEN { get; set; }
+        public int? TK_DUREETOKEN { get; set; }
         public string AN_CODEANTENNE { get; set; }
         public string AG_CODEAGENT { get; set; }
         public string TK_TOKEN { get; set; }

@@ -53,6 +53,11 @@ namespace Minicompte.WCF.Tests
                 new[] { vppResultat.SL_CODEMESSAGE, vppResultat.SL_RESULTAT, vppResultat.SL_MESSAGE });
         }
 
+        public static void Echec(clsResultat vppResultat)
+        {
+            Assert.Equal("FALSE", vppResultat.SL_RESULTAT);
+        }
+
         public static void RienTrouve(clsResultat vppResultat)
         {
             Assert.Equal(new[] { "GNE0280", "FALSE", "Aucun élément trouvé !!!" },

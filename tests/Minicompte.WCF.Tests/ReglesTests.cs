@@ -143,10 +143,10 @@ namespace Minicompte.WCF.Tests
             var echec = s.pvgMajTypeCompteUtilisateur(L(new clsTypecompteutilisateur { TU_CODETYPECOMPTEUTILISATEUR = code, TU_LIBELLETYPEUTILISATEUR = "double", clsObjetEnvoi = Op("0") })).clsResultat;
             Assert.Equal("FALSE", echec.SL_RESULTAT);
             Assert.Contains("duplicate key", echec.SL_MESSAGE);
-            // Le premier élément d'un lot qui échoue n'est pas gardé.
+            // Un lot qui échoue répond par son erreur, et son premier élément n'est pas gardé.
             string autre = Unique();
-            s.pvgMajTypeCompteUtilisateur(L(new clsTypecompteutilisateur { TU_CODETYPECOMPTEUTILISATEUR = autre, TU_LIBELLETYPEUTILISATEUR = "x", clsObjetEnvoi = Op("0") },
-                new clsTypecompteutilisateur { TU_CODETYPECOMPTEUTILISATEUR = code, TU_LIBELLETYPEUTILISATEUR = "double", clsObjetEnvoi = Op("0") }));
+            Echec(s.pvgMajTypeCompteUtilisateur(L(new clsTypecompteutilisateur { TU_CODETYPECOMPTEUTILISATEUR = autre, TU_LIBELLETYPEUTILISATEUR = "x", clsObjetEnvoi = Op("0") },
+                new clsTypecompteutilisateur { TU_CODETYPECOMPTEUTILISATEUR = code, TU_LIBELLETYPEUTILISATEUR = "double", clsObjetEnvoi = Op("0") })).clsResultat);
             Assert.Equal("0", Compter("SELECT COUNT(*) FROM TYPECOMPTEUTILISATEUR WHERE TU_CODETYPECOMPTEUTILISATEUR = @p0", autre));
             Assert.Equal("premier", Assert.Single(s.pvgListeTypeCompteUtilisateur(Criteres(code))).TU_LIBELLETYPEUTILISATEUR);
         }

@@ -5,7 +5,7 @@ using static Minicompte.WCF.Tests.Outils;
 namespace Minicompte.WCF.Tests
 {
     /// <summary>
-    /// Pour chaque table : ajout ("0", code libre), listes, modification ("1"), suppression ("2").
+    /// Pour chaque table : ajout ("0", code libre), listes, modification ("1"), lot en échec, suppression ("2").
     /// </summary>
     public class TablesTests
     {
@@ -15,7 +15,8 @@ namespace Minicompte.WCF.Tests
         public void Etablissement()
         {
             string libelle = Unique();
-            Succes(s.pvgMajEtablissement(L(new clsEtablissement { ET_LIBELLEETABLISSEMENT = libelle, ET_EMAILETABLISSEMENT = "siege@exemple.org", ET_TELEPHONEETABLISSEMENT = "0102", clsObjetEnvoi = Op("0") })).clsResultat);
+            var nouveau = new clsEtablissement { ET_LIBELLEETABLISSEMENT = libelle, ET_EMAILETABLISSEMENT = "siege@exemple.org", ET_TELEPHONEETABLISSEMENT = "0102", clsObjetEnvoi = Op("0") };
+            Succes(s.pvgMajEtablissement(L(nouveau)).clsResultat);
             var lu = Assert.Single(s.pvgListeEtablissement(Criteres("", "", libelle)));
             Assert.Equal(new[] { "siege@exemple.org", libelle, "0102" }, new[] { lu.ET_EMAILETABLISSEMENT, lu.ET_LIBELLEETABLISSEMENT, lu.ET_TELEPHONEETABLISSEMENT });
             var combo = Assert.Single(s.pvgListeEtablissementCombo(Criteres(lu.ET_CODEETABLISSEMENT)));
@@ -24,6 +25,10 @@ namespace Minicompte.WCF.Tests
             lu.clsObjetEnvoi = Op("1");
             Succes(s.pvgMajEtablissement(L(lu)).clsResultat);
             Assert.Equal("Siège", Assert.Single(s.pvgListeEtablissement(Criteres(lu.ET_CODEETABLISSEMENT))).ET_LIBELLEETABLISSEMENT);
+            // Un lot dont le second élément échoue (même code) répond FALSE et n'écrit rien.
+            nouveau.ET_CODEETABLISSEMENT = Unique();
+            Echec(s.pvgMajEtablissement(L(nouveau, nouveau)).clsResultat);
+            RienTrouve(Assert.Single(s.pvgListeEtablissement(Criteres(nouveau.ET_CODEETABLISSEMENT))).clsResultat);
             Succes(s.pvgMajEtablissement(L(new clsEtablissement { ET_CODEETABLISSEMENT = lu.ET_CODEETABLISSEMENT, clsObjetEnvoi = Op("2") })).clsResultat);
             RienTrouve(Assert.Single(s.pvgListeEtablissement(Criteres(lu.ET_CODEETABLISSEMENT))).clsResultat);
         }
@@ -32,7 +37,8 @@ namespace Minicompte.WCF.Tests
         public void Antenne()
         {
             string libelle = Unique();
-            Succes(s.pvgMajAntenne(L(new clsAntenne { ET_CODEETABLISSEMENT = "E1", AN_LIBELLEANTENNE = libelle, AN_EMAILANTENNE = "an@exemple.org", AN_TELEPHONEANTENNE = "0203", clsObjetEnvoi = Op("0") })).clsResultat);
+            var nouveau = new clsAntenne { ET_CODEETABLISSEMENT = "E1", AN_LIBELLEANTENNE = libelle, AN_EMAILANTENNE = "an@exemple.org", AN_TELEPHONEANTENNE = "0203", clsObjetEnvoi = Op("0") };
+            Succes(s.pvgMajAntenne(L(nouveau)).clsResultat);
             var lu = Assert.Single(s.pvgListeAntenne(Criteres("", "", libelle)));
             Assert.Equal(new[] { "E1", libelle, "0203", "an@exemple.org" }, new[] { lu.ET_CODEETABLISSEMENT, lu.AN_LIBELLEANTENNE, lu.AN_TELEPHONEANTENNE, lu.AN_EMAILANTENNE });
             var combo = Assert.Single(s.pvgListeAntenneCombo(Criteres(lu.AN_CODEANTENNE)));
@@ -41,6 +47,9 @@ namespace Minicompte.WCF.Tests
             lu.clsObjetEnvoi = Op("1");
             Succes(s.pvgMajAntenne(L(lu)).clsResultat);
             Assert.Equal("0999", Assert.Single(s.pvgListeAntenne(Criteres("", lu.AN_CODEANTENNE))).AN_TELEPHONEANTENNE);
+            nouveau.AN_CODEANTENNE = Unique();
+            Echec(s.pvgMajAntenne(L(nouveau, nouveau)).clsResultat);
+            RienTrouve(Assert.Single(s.pvgListeAntenne(Criteres("", nouveau.AN_CODEANTENNE))).clsResultat);
             Succes(s.pvgMajAntenne(L(new clsAntenne { AN_CODEANTENNE = lu.AN_CODEANTENNE, clsObjetEnvoi = Op("2") })).clsResultat);
             RienTrouve(Assert.Single(s.pvgListeAntenne(Criteres("", lu.AN_CODEANTENNE))).clsResultat);
         }
@@ -49,7 +58,8 @@ namespace Minicompte.WCF.Tests
         public void Agent()
         {
             string nom = Unique();
-            Succes(s.pvgMajAgent(L(new clsAgent { AN_CODEANTENNE = "A1", AG_NOMPRENOMSAGENT = nom, AG_EMAILAGENT = "ag@exemple.org", AG_TELEPHONEAGENT = "0304", clsObjetEnvoi = Op("0") })).clsResultat);
+            var nouveau = new clsAgent { AN_CODEANTENNE = "A1", AG_NOMPRENOMSAGENT = nom, AG_EMAILAGENT = "ag@exemple.org", AG_TELEPHONEAGENT = "0304", clsObjetEnvoi = Op("0") };
+            Succes(s.pvgMajAgent(L(nouveau)).clsResultat);
             var lu = Assert.Single(s.pvgListeAgent(Criteres("", "", "", nom)));
             Assert.Equal(new[] { "A1", "A1-" + lu.AG_CODEAGENT, nom, "0304", "ag@exemple.org" }, new[] { lu.AN_CODEANTENNE, lu.AG_NUMEROAGENT, lu.AG_NOMPRENOMSAGENT, lu.AG_TELEPHONEAGENT, lu.AG_EMAILAGENT });
             var combo = Assert.Single(s.pvgListeAgentCombo(Criteres(lu.AG_CODEAGENT)));
@@ -58,6 +68,9 @@ namespace Minicompte.WCF.Tests
             lu.clsObjetEnvoi = Op("1");
             Succes(s.pvgMajAgent(L(lu)).clsResultat);
             Assert.Equal("autre@exemple.org", Assert.Single(s.pvgListeAgent(Criteres("", lu.AG_CODEAGENT))).AG_EMAILAGENT);
+            nouveau.AG_CODEAGENT = Unique();
+            Echec(s.pvgMajAgent(L(nouveau, nouveau)).clsResultat);
+            RienTrouve(Assert.Single(s.pvgListeAgent(Criteres("", nouveau.AG_CODEAGENT))).clsResultat);
             Succes(s.pvgMajAgent(L(new clsAgent { AG_CODEAGENT = lu.AG_CODEAGENT, clsObjetEnvoi = Op("2") })).clsResultat);
             RienTrouve(Assert.Single(s.pvgListeAgent(Criteres("", lu.AG_CODEAGENT))).clsResultat);
         }
@@ -66,7 +79,8 @@ namespace Minicompte.WCF.Tests
         public void Abreviationcompte()
         {
             string description = Unique();
-            Succes(s.pvgMajAbreviationcompte(L(new clsAbreviationcompte { ET_CODEETABLISSEMENT = "E1", AB_ABREVIATIONCOMPTE = "CE", AB_ABREVIATIONCOMPTEDESCRIPTION = description, AB_ACTIF = "O", clsObjetEnvoi = Op("0") })).clsResultat);
+            var nouveau = new clsAbreviationcompte { ET_CODEETABLISSEMENT = "E1", AB_ABREVIATIONCOMPTE = "CE", AB_ABREVIATIONCOMPTEDESCRIPTION = description, AB_ACTIF = "O", clsObjetEnvoi = Op("0") };
+            Succes(s.pvgMajAbreviationcompte(L(nouveau)).clsResultat);
             var lu = Assert.Single(s.pvgListeAbreviationcompte(Criteres("", "", "", description)));
             Assert.Equal(new[] { "E1", "CE", description, "O" }, new[] { lu.ET_CODEETABLISSEMENT, lu.AB_ABREVIATIONCOMPTE, lu.AB_ABREVIATIONCOMPTEDESCRIPTION, lu.AB_ACTIF });
             var combo = Assert.Single(s.pvgListeAbreviationcompteCombo(Criteres(lu.AB_CODEABREVIATIONCOMPTE)));
@@ -75,6 +89,9 @@ namespace Minicompte.WCF.Tests
             lu.clsObjetEnvoi = Op("1");
             Succes(s.pvgMajAbreviationcompte(L(lu)).clsResultat);
             Assert.Equal("N", Assert.Single(s.pvgListeAbreviationcompte(Criteres("", lu.AB_CODEABREVIATIONCOMPTE))).AB_ACTIF);
+            nouveau.AB_CODEABREVIATIONCOMPTE = Unique();
+            Echec(s.pvgMajAbreviationcompte(L(nouveau, nouveau)).clsResultat);
+            RienTrouve(Assert.Single(s.pvgListeAbreviationcompte(Criteres("", nouveau.AB_CODEABREVIATIONCOMPTE))).clsResultat);
             Succes(s.pvgMajAbreviationcompte(L(new clsAbreviationcompte { AB_CODEABREVIATIONCOMPTE = lu.AB_CODEABREVIATIONCOMPTE, clsObjetEnvoi = Op("2") })).clsResultat);
             RienTrouve(Assert.Single(s.pvgListeAbreviationcompte(Criteres("", lu.AB_CODEABREVIATIONCOMPTE))).clsResultat);
         }
@@ -83,7 +100,8 @@ namespace Minicompte.WCF.Tests
         public void Compte()
         {
             string intitule = Unique();
-            Succes(s.pvgMajCompte(L(new clsCompte { AN_CODEANTENNE = "A1", AG_CODEAGENT = "G1", AB_CODEABREVIATIONCOMPTE = "B1", CO_INTITULECOMPTE = intitule, CO_DATESAISIECOMPTE = "13/12/2026", CO_DATECLOTURECOMPTE = "31/12/2027", clsObjetEnvoi = Op("0") })).clsResultat);
+            var nouveau = new clsCompte { AN_CODEANTENNE = "A1", AG_CODEAGENT = "G1", AB_CODEABREVIATIONCOMPTE = "B1", CO_INTITULECOMPTE = intitule, CO_DATESAISIECOMPTE = "13/12/2026", CO_DATECLOTURECOMPTE = "31/12/2027", clsObjetEnvoi = Op("0") };
+            Succes(s.pvgMajCompte(L(nouveau)).clsResultat);
             var lu = Assert.Single(s.pvgListeCompte(Criteres("", "", "", "", "", intitule)));
             Assert.Equal(new[] { "A1", "G1", "B1", "1", "A1-B1-" + lu.CO_CODECOMPTE + "-1", "13/12/2026 00:00:00", "31/12/2027 00:00:00" },
                 new[] { lu.AN_CODEANTENNE, lu.AG_CODEAGENT, lu.AB_CODEABREVIATIONCOMPTE, lu.CO_NUMSEQUENCE, lu.CO_NUMEROCOMPTE, lu.CO_DATESAISIECOMPTE, lu.CO_DATECLOTURECOMPTE });
@@ -93,8 +111,12 @@ namespace Minicompte.WCF.Tests
             lu.clsObjetEnvoi = Op("1");
             Succes(s.pvgMajCompte(L(lu)).clsResultat);
             Assert.Equal("Compte épargne", Assert.Single(s.pvgListeCompte(Criteres("", "", "", lu.CO_CODECOMPTE))).CO_INTITULECOMPTE);
-            lu.clsObjetEnvoi = Op("2");
-            Succes(s.pvgMajCompte(L(lu)).clsResultat);
+            // Le second élément a une date mal saisie : le lot répond FALSE et le premier n'est pas gardé.
+            lu.CO_DATECLOTURECOMPTE = "31/02/2028";
+            Echec(s.pvgMajCompte(L(nouveau, lu)).clsResultat);
+            RienTrouve(Assert.Single(s.pvgListeCompte(Criteres("", "", "", "", "", intitule))).clsResultat);
+            // La suppression ne demande que la clé.
+            Succes(s.pvgMajCompte(L(new clsCompte { CO_CODECOMPTE = lu.CO_CODECOMPTE, CO_NUMSEQUENCE = lu.CO_NUMSEQUENCE, clsObjetEnvoi = Op("2") })).clsResultat);
             RienTrouve(Assert.Single(s.pvgListeCompte(Criteres("", "", "", lu.CO_CODECOMPTE))).clsResultat);
         }
 
@@ -102,7 +124,8 @@ namespace Minicompte.WCF.Tests
         public void Mouvement()
         {
             string antenne = Unique();
-            Succes(s.pvgMajMouvement(L(new clsMouvements { AN_CODEANTENNE = antenne, MO_DATEPIECE = "13/12/2026", MO_NUMPIECE = "7", MO_NUMSEQUENCE = "1", CO_CODECOMPTE = "C1", AG_CODEAGENT = "G1", MO_DATESAISIE = "14/12/2026", MO_REFERENCEPIECE = antenne, MO_LIBELLE = "Retrait", MO_MONTANTDEBIT = "2500", MO_MONTANTCREDIT = "0", MO_ANNULATION = "N", clsObjetEnvoi = Op("0") })).clsResultat);
+            var nouveau = new clsMouvements { AN_CODEANTENNE = antenne, MO_DATEPIECE = "13/12/2026", MO_NUMPIECE = "7", MO_NUMSEQUENCE = "1", CO_CODECOMPTE = "C1", AG_CODEAGENT = "G1", MO_DATESAISIE = "14/12/2026", MO_REFERENCEPIECE = antenne, MO_LIBELLE = "Retrait", MO_MONTANTDEBIT = "2500", MO_MONTANTCREDIT = "0", MO_ANNULATION = "N", clsObjetEnvoi = Op("0") };
+            Succes(s.pvgMajMouvement(L(nouveau)).clsResultat);
             var lu = Assert.Single(s.pvgListeMouvement(Criteres(antenne)));
             Assert.Equal(new[] { "13/12/2026 00:00:00", "7", "1", "C1", "G1", "14/12/2026 00:00:00", "Retrait", "2500", "0", "N" },
                 new[] { lu.MO_DATEPIECE, lu.MO_NUMPIECE, lu.MO_NUMSEQUENCE, lu.CO_CODECOMPTE, lu.AG_CODEAGENT, lu.MO_DATESAISIE, lu.MO_LIBELLE, lu.MO_MONTANTDEBIT, lu.MO_MONTANTCREDIT, lu.MO_ANNULATION });
@@ -111,8 +134,11 @@ namespace Minicompte.WCF.Tests
             lu.clsObjetEnvoi = Op("1");
             Succes(s.pvgMajMouvement(L(lu)).clsResultat);
             Assert.Equal("O", Assert.Single(s.pvgListeMouvement(Criteres(antenne))).MO_ANNULATION);
-            lu.clsObjetEnvoi = Op("2");
-            Succes(s.pvgMajMouvement(L(lu)).clsResultat);
+            nouveau.MO_NUMPIECE = "8";
+            lu.MO_MONTANTDEBIT = "25OO";
+            Echec(s.pvgMajMouvement(L(nouveau, lu)).clsResultat);
+            Assert.Single(s.pvgListeMouvement(Criteres(antenne)));
+            Succes(s.pvgMajMouvement(L(new clsMouvements { AN_CODEANTENNE = antenne, MO_DATEPIECE = lu.MO_DATEPIECE, MO_NUMPIECE = "7", MO_NUMSEQUENCE = "1", clsObjetEnvoi = Op("2") })).clsResultat);
             RienTrouve(Assert.Single(s.pvgListeMouvement(Criteres(antenne))).clsResultat);
         }
 
@@ -136,17 +162,21 @@ namespace Minicompte.WCF.Tests
         public void CompteUtilisateur()
         {
             string login = Unique();
-            Succes(s.pvgMajCompteUtilisateur(L(new clsCompteutilisateurs { AN_CODEANTENNE = "A1", AG_CODEAGENT = "G1", TU_CODETYPECOMPTEUTILISATEUR = "T1", CU_LOGIN = login, CU_PWD = "secret", CU_DATESAISIE = "13/12/2026", clsObjetEnvoi = Op("0") })).clsResultat);
+            var nouveau = new clsCompteutilisateurs { AN_CODEANTENNE = "A1", AG_CODEAGENT = "G1", TU_CODETYPECOMPTEUTILISATEUR = "T1", CU_LOGIN = login, CU_PWD = "secret", CU_DATESAISIE = "13/12/2026", clsObjetEnvoi = Op("0") };
+            Succes(s.pvgMajCompteUtilisateur(L(nouveau)).clsResultat);
+            // La liste ne rend pas le mot de passe enregistré.
             var lu = Assert.Single(s.pvgListeCompteUtilisateur(Criteres("", "", "", "", login)));
-            Assert.Equal(new[] { "A1", "G1", "T1", "secret", "13/12/2026 00:00:00" }, new[] { lu.AN_CODEANTENNE, lu.AG_CODEAGENT, lu.TU_CODETYPECOMPTEUTILISATEUR, lu.CU_PWD, lu.CU_DATESAISIE });
+            Assert.Equal(new[] { "A1", "G1", "T1", "", "13/12/2026 00:00:00" }, new[] { lu.AN_CODEANTENNE, lu.AG_CODEAGENT, lu.TU_CODETYPECOMPTEUTILISATEUR, lu.CU_PWD, lu.CU_DATESAISIE });
             var combo = Assert.Single(s.pvgListeCompteUtilisateurCombo(Criteres(lu.CU_CODECOMPTEUTILISATEUR)));
             Assert.Equal(new[] { lu.CU_CODECOMPTEUTILISATEUR, login }, new[] { combo.CU_CODECOMPTEUTILISATEUR, combo.CU_LOGIN });
             lu.CU_PWD = "autre";
             lu.clsObjetEnvoi = Op("1");
             Succes(s.pvgMajCompteUtilisateur(L(lu)).clsResultat);
-            Assert.Equal("autre", Assert.Single(s.pvgListeCompteUtilisateur(Criteres(lu.CU_CODECOMPTEUTILISATEUR))).CU_PWD);
-            lu.clsObjetEnvoi = Op("2");
-            Succes(s.pvgMajCompteUtilisateur(L(lu)).clsResultat);
+            Assert.Equal("1", Compter("SELECT COUNT(*) FROM COMPTEUTILISATEURS WHERE CU_LOGIN = @p0 AND CU_PWD = @p1", login, "autre"));
+            lu.CU_DATESAISIE = "31/02/2026";
+            Echec(s.pvgMajCompteUtilisateur(L(nouveau, lu)).clsResultat);
+            Assert.Single(s.pvgListeCompteUtilisateur(Criteres("", "", "", "", login)));
+            Succes(s.pvgMajCompteUtilisateur(L(new clsCompteutilisateurs { CU_CODECOMPTEUTILISATEUR = lu.CU_CODECOMPTEUTILISATEUR, clsObjetEnvoi = Op("2") })).clsResultat);
             RienTrouve(Assert.Single(s.pvgListeCompteUtilisateur(Criteres(lu.CU_CODECOMPTEUTILISATEUR))).clsResultat);
         }
 
@@ -154,17 +184,21 @@ namespace Minicompte.WCF.Tests
         public void Token()
         {
             string jeton = Unique();
-            Succes(s.pvgMajToken(L(new clsToken { TK_DUREETOKEN = "30", AN_CODEANTENNE = "A1", AG_CODEAGENT = "G1", TK_TOKEN = jeton, TK_DATESAISIE = "13/12/2026", TK_DATECLOTURE = "12/01/2027", clsObjetEnvoi = Op("0") })).clsResultat);
+            // La durée n'est demandée qu'en modification et suppression.
+            var nouveau = new clsToken { AN_CODEANTENNE = "A1", AG_CODEAGENT = "G1", TK_TOKEN = jeton, TK_DATESAISIE = "13/12/2026", TK_DATECLOTURE = "12/01/2027", clsObjetEnvoi = Op("0") };
+            Succes(s.pvgMajToken(L(nouveau)).clsResultat);
             var lu = Assert.Single(s.pvgListeToken(Criteres("", "", "", "", jeton)));
-            Assert.Equal(new[] { "30", "A1", "G1", "13/12/2026 00:00:00", "12/01/2027 00:00:00" }, new[] { lu.TK_DUREETOKEN, lu.AN_CODEANTENNE, lu.AG_CODEAGENT, lu.TK_DATESAISIE, lu.TK_DATECLOTURE });
+            Assert.Equal(new[] { "", "A1", "G1", "13/12/2026 00:00:00", "12/01/2027 00:00:00" }, new[] { lu.TK_DUREETOKEN, lu.AN_CODEANTENNE, lu.AG_CODEAGENT, lu.TK_DATESAISIE, lu.TK_DATECLOTURE });
             var combo = Assert.Single(s.pvgListeTokenCombo(Criteres(lu.TK_CODETOKEN)));
             Assert.Equal(new[] { lu.TK_CODETOKEN, jeton }, new[] { combo.TK_CODETOKEN, combo.TK_TOKEN });
             lu.TK_DUREETOKEN = "60";
             lu.clsObjetEnvoi = Op("1");
             Succes(s.pvgMajToken(L(lu)).clsResultat);
             Assert.Equal("60", Assert.Single(s.pvgListeToken(Criteres("", "", "", lu.TK_CODETOKEN))).TK_DUREETOKEN);
-            lu.clsObjetEnvoi = Op("2");
-            Succes(s.pvgMajToken(L(lu)).clsResultat);
+            lu.TK_DUREETOKEN = "soixante";
+            Echec(s.pvgMajToken(L(nouveau, lu)).clsResultat);
+            Assert.Single(s.pvgListeToken(Criteres("", "", "", "", jeton)));
+            Succes(s.pvgMajToken(L(new clsToken { TK_CODETOKEN = lu.TK_CODETOKEN, TK_DUREETOKEN = "60", clsObjetEnvoi = Op("2") })).clsResultat);
             RienTrouve(Assert.Single(s.pvgListeToken(Criteres("", "", "", lu.TK_CODETOKEN))).clsResultat);
         }
     }
