@@ -44,8 +44,7 @@ namespace Minicompte.WCF
             // Forcing fr-FR on the request thread means every ToString in the row mapping below
             // formats dates and numbers the French way. Callers parsing those strings must expect
             // that format. The change stays on the thread after the method returns.
-            System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = ci;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
 
             // Validation runs over the whole batch before any database work. The first bad element
             // ends the call with a one-element GNE0001 list, and no transaction is ever opened.
@@ -191,8 +190,7 @@ namespace Minicompte.WCF
 
             // fr-FR formatting applies to the mapped strings here as well. It stays on the thread
             // after the call.
-            System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = ci;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
 
             // The whole batch is checked before the transaction, and the first missing
             // clsObjetEnvoi or TYPEOPERATION returns a single GNE0001 entry.
@@ -321,8 +319,7 @@ namespace Minicompte.WCF
             List<Minicompte.DTO.clsAbreviationcompte> lstclsAbreviationcompte = new List<Minicompte.DTO.clsAbreviationcompte>();
 
 
-            System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = ci;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
 
             // The required fields depend on TYPEOPERATION. "0" needs ET_CODEETABLISSEMENT,
             // AB_ABREVIATIONCOMPTE, AB_ACTIF and AB_ABREVIATIONCOMPTEDESCRIPTION, but no code. "1"
@@ -505,8 +502,7 @@ namespace Minicompte.WCF
             List<Minicompte.DTO.clsAbreviationcompte> lstclsAbreviationcompte = new List<Minicompte.DTO.clsAbreviationcompte>();
 
 
-            System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = ci;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
 
             // As in the other list methods, the first element with a missing clsObjetEnvoi or
             // TYPEOPERATION ends the call with a single GNE0001 entry, before any transaction.
@@ -636,8 +632,7 @@ namespace Minicompte.WCF
             List<Minicompte.DTO.clsAbreviationcompte> lstclsAbreviationcompte = new List<Minicompte.DTO.clsAbreviationcompte>();
 
 
-            System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = ci;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
 
             foreach (Minicompte.DTO.Common.clsObjetEnvoiListe ObjetsEnvoiListe in Objets)
             {

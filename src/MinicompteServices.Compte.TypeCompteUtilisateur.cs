@@ -37,11 +37,10 @@ namespace Minicompte.WCF
             List<clsCompte> vClsCompte = new List<clsCompte>();
 
             //Set current ThreadCulture 
-            CultureInfo cul = new CultureInfo("fr-FR");
             // The thread culture is set to fr-FR before any parsing. DateTime.Parse below then
             // reads dates as day/month/year, so "03/04/2020" becomes 3 April. The setting stays on
             // this thread for the rest of the request.
-            Thread.CurrentThread.CurrentCulture = cul;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
 
             // This first pass only validates. It stops at the first missing field of the first
             // faulty item and returns one GNE0001 result naming that field.
@@ -280,8 +279,7 @@ namespace Minicompte.WCF
             List<clsCompte> vClsCompte = new List<clsCompte>();
 
             //Set current ThreadCulture 
-            CultureInfo cul = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = cul;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
 
             foreach (var item in Objets)
             {
@@ -441,8 +439,7 @@ namespace Minicompte.WCF
             List<clsCompte> vClsCompte = new List<clsCompte>();
 
             //Set current ThreadCulture 
-            CultureInfo cul = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = cul;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
 
             foreach (var item in Objets)
             {
@@ -578,8 +575,7 @@ namespace Minicompte.WCF
             List<clsTypecompteutilisateur> vClsTypecompteutilisateur = new List<clsTypecompteutilisateur>();
 
             //Set current ThreadCulture 
-            CultureInfo cul = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = cul;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
 
             foreach (var item in Objets)
             {

@@ -29,8 +29,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = clsenvoi.OE_D;
             clsDonnee.vogUtilisateur = clsenvoi.OE_X;
             List<clsCompteutilisateurs> clsCompteutilisateurs = new List<clsCompteutilisateurs>();
-            CultureInfo culture = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (var combo in Objets)
             {
                 if (combo.clsObjetEnvoi == null)
@@ -142,8 +141,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = clsenvoi.OE_D;
             clsDonnee.vogUtilisateur = clsenvoi.OE_X;
             List<clsToken> clsTokens = new List<clsToken>();
-            CultureInfo culture = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (var obj in Objets)
             {
                 if (obj.clsObjetEnvoi == null)
@@ -317,8 +315,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = clsenvoi.OE_D;
             clsDonnee.vogUtilisateur = clsenvoi.OE_X;
             List<clsToken> clsTokens = new List<clsToken>();
-            CultureInfo culture = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (var tokenlist in Objets)
             {
                 if (tokenlist.clsObjetEnvoi == null)
@@ -434,8 +431,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = clsenvoi.OE_D;
             clsDonnee.vogUtilisateur = clsenvoi.OE_X;
             List<clsToken> clsTokens = new List<clsToken>();
-            CultureInfo culture = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (var combo in Objets)
             {
                 if (combo.clsObjetEnvoi == null)

@@ -27,8 +27,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = clsObjetEnvoi.OE_D;
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
             List<DTO.clsMouvements> _clsMouvements = new List<DTO.clsMouvements>();
-            CultureInfo ci = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = ci;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (var dtoTM in Objets)
             {
                 if (dtoTM.clsObjetEnvoi == null)
@@ -255,8 +254,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = clsObjetEnvoi.OE_D;
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
             List<DTO.clsMouvements> _clsMouvements = new List<DTO.clsMouvements>();
-            CultureInfo ci = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = ci;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (var dtoTM in Objets)
             {
                 if (dtoTM.clsObjetEnvoi == null)
@@ -372,8 +370,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = clsObjetEnvoi.OE_D;
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
             List<DTO.clsMouvements> _clsMouvements = new List<DTO.clsMouvements>();
-            CultureInfo ci = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = ci;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (var dtoTM in Objets)
             {
                 if (dtoTM.clsObjetEnvoi == null)

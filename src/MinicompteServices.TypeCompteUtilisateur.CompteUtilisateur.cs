@@ -27,8 +27,7 @@ namespace Minicompte.WCF
 
             List<DTO.clsTypecompteutilisateur> listretour = new List<DTO.clsTypecompteutilisateur>();
 
-            CultureInfo cglCulture = new CultureInfo("fr-FR");
-            System.Threading.Thread.CurrentThread.CurrentCulture = cglCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (clsObjetEnvoiListe items in Objets)
             {
                 if (items.clsObjetEnvoi == null) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour; }
@@ -112,8 +111,7 @@ namespace Minicompte.WCF
 
             List<DTO.clsTypecompteutilisateur> listretour = new List<DTO.clsTypecompteutilisateur>();
 
-            CultureInfo cglCulture = new CultureInfo("fr-FR");
-            System.Threading.Thread.CurrentThread.CurrentCulture = cglCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (clsObjetEnvoiListe items in Objets)
             {
                 if (items.clsObjetEnvoi == null) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour; }
@@ -197,8 +195,7 @@ namespace Minicompte.WCF
 
             List<DTO.clsCompteutilisateurs> listretour = new List<DTO.clsCompteutilisateurs>();
 
-            CultureInfo cglCulture = new CultureInfo("fr-FR");
-            System.Threading.Thread.CurrentThread.CurrentCulture = cglCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (DTO.clsCompteutilisateurs items in Objets)
             {
                 if (items.clsObjetEnvoi == null) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour[0]; }
@@ -293,8 +290,7 @@ namespace Minicompte.WCF
 
             List<DTO.clsCompteutilisateurs> listretour = new List<DTO.clsCompteutilisateurs>();
 
-            CultureInfo cglCulture = new CultureInfo("fr-FR");
-            System.Threading.Thread.CurrentThread.CurrentCulture = cglCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             foreach (clsObjetEnvoiListe items in Objets)
             {
                 if (items.clsObjetEnvoi == null) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour; }

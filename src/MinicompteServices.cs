@@ -66,8 +66,7 @@ namespace Minicompte.WCF
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
             List<clsResultatOperation1> liste = new List<clsResultatOperation1>();
             List<clsMiccomptewebResultat> listeVal = new List<clsMiccomptewebResultat>();            
-            CultureInfo temp = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = temp;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             if (String.IsNullOrEmpty(LG_CODELANGUE))
                 LG_CODELANGUE = "fr";
             if (String.IsNullOrEmpty(MC_NOMTIERS))
@@ -211,8 +210,7 @@ namespace Minicompte.WCF
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
 
             List<clsEtablissement> liste = new List<clsEtablissement>();
-            CultureInfo temp = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = temp;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
 
             foreach (var item in Objets)
             {
@@ -343,8 +341,7 @@ namespace Minicompte.WCF
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
 
             List<clsEtablissement> liste = new List<clsEtablissement>();
-            CultureInfo temp = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = temp;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
 
             foreach (var item in Objets)
             {
@@ -452,8 +449,7 @@ namespace Minicompte.WCF
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
 
             List<clsEtablissement> liste = new List<clsEtablissement>();
-            CultureInfo temp = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = temp;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
 
             foreach (var item in Objets)
             {

@@ -41,8 +41,7 @@ namespace Minicompte.WCF
             List<clsAntenne> lclsListAntenne = new List<clsAntenne>();
             // The thread culture is switched to French for the rest of the request, which affects
             // how any number or date is formatted or parsed by the layers called below.
-            CultureInfo Culture = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = Culture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             //On fait les vérifications des saisies obligatoires
             foreach (clsAntenne lclsAntenne in Objets)
             {
@@ -216,8 +215,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = lclsObjetEnvoi.OE_D;
             clsDonnee.vogUtilisateur = lclsObjetEnvoi.OE_X;
             List<clsAntenne> lclsListAntenne = new List<clsAntenne>();
-            CultureInfo Culture = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = Culture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             //On fait les vérifications des saisies obligatoires
             foreach (clsObjetEnvoiListe lclsObjetEnvoiListe in Objets)
             {
@@ -352,8 +350,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = lclsObjetEnvoi.OE_D;
             clsDonnee.vogUtilisateur = lclsObjetEnvoi.OE_X;
             List<clsAntenne> lclsListAntenne = new List<clsAntenne>();
-            CultureInfo Culture = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = Culture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             //On fait les vérifications des saisies obligatoires
             foreach (clsObjetEnvoiListe lclsObjetEnvoiListe in Objets)
             {
@@ -482,8 +479,7 @@ namespace Minicompte.WCF
             clsDonnee.vogCleCryptage = lclsObjetEnvoi.OE_D;
             clsDonnee.vogUtilisateur = lclsObjetEnvoi.OE_X;
             List<clsAgent> lclsListAgent = new List<clsAgent>();
-            CultureInfo Culture = new CultureInfo("fr-FR");
-            Thread.CurrentThread.CurrentCulture = Culture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
             //On fait les vérifications des saisies obligatoires
             foreach (clsAgent lclsAgent in Objets)
             {
