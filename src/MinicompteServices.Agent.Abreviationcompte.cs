@@ -59,7 +59,7 @@ namespace Minicompte.WCF
                     clsAgent.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAgent.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAgent.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAgent.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! clsObjetEnvoi";
+                    clsAgent.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi";
                     lstclsAgent.Add(clsAgent);
                     return lstclsAgent;
                 }
@@ -72,7 +72,7 @@ namespace Minicompte.WCF
                     clsAgent.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAgent.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAgent.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAgent.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! TYPEOPERATION";
+                    clsAgent.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION";
                     lstclsAgent.Add(clsAgent);
                     return lstclsAgent;
                 }
@@ -120,7 +120,7 @@ namespace Minicompte.WCF
                                 clsAgent.AG_EMAILAGENT = dr["AG_EMAILAGENT"].ToString();
                                 clsAgent.clsResultat.SL_CODEMESSAGE = "SUCCESS";
                                 clsAgent.clsResultat.SL_RESULTAT = "TRUE";
-                                clsAgent.clsResultat.SL_MESSAGE = "" + "Mise à jour effectuée !!!";
+                                clsAgent.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
                                 lstclsAgent.Add(clsAgent);
                             }
                         }
@@ -130,7 +130,7 @@ namespace Minicompte.WCF
                             clsAgent.clsResultat = new Minicompte.DTO.Common.clsResultat();
                             clsAgent.clsResultat.SL_CODEMESSAGE = "GNE0280";
                             clsAgent.clsResultat.SL_RESULTAT = "FALSE";
-                            clsAgent.clsResultat.SL_MESSAGE = "" + "Aucun élément trouvé !!!";
+                            clsAgent.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
                             lstclsAgent.Add(clsAgent);
                         }
                     }
@@ -140,7 +140,7 @@ namespace Minicompte.WCF
                         clsAgent.clsResultat = new Minicompte.DTO.Common.clsResultat();
                         clsAgent.clsResultat.SL_CODEMESSAGE = "GNE0280";
                         clsAgent.clsResultat.SL_RESULTAT = "FALSE";
-                        clsAgent.clsResultat.SL_MESSAGE = "" + "Aucun élément trouvé !!!";
+                        clsAgent.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
                         lstclsAgent.Add(clsAgent);
                     }
                 }
@@ -203,7 +203,7 @@ namespace Minicompte.WCF
                     clsAgent.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAgent.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAgent.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAgent.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! clsObjetEnvoi";
+                    clsAgent.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi";
                     lstclsAgent.Add(clsAgent);
                     return lstclsAgent;
                 }
@@ -214,7 +214,7 @@ namespace Minicompte.WCF
                     clsAgent.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAgent.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAgent.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAgent.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! TYPEOPERATION";
+                    clsAgent.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION";
                     lstclsAgent.Add(clsAgent);
                     return lstclsAgent;
                 }
@@ -251,7 +251,7 @@ namespace Minicompte.WCF
                                 clsAgent.AG_NOMPRENOMSAGENT = dr["AG_NOMPRENOMSAGENT"].ToString();
                                 clsAgent.clsResultat.SL_CODEMESSAGE = "SUCCESS";
                                 clsAgent.clsResultat.SL_RESULTAT = "TRUE";
-                                clsAgent.clsResultat.SL_MESSAGE = "" + "Mise à jour effectuée !!!";
+                                clsAgent.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
                                 lstclsAgent.Add(clsAgent);
                             }
                         }
@@ -261,7 +261,7 @@ namespace Minicompte.WCF
                             clsAgent.clsResultat = new Minicompte.DTO.Common.clsResultat();
                             clsAgent.clsResultat.SL_CODEMESSAGE = "GNE0280";
                             clsAgent.clsResultat.SL_RESULTAT = "FALSE";
-                            clsAgent.clsResultat.SL_MESSAGE = "" + "Aucun élément trouvé !!!";
+                            clsAgent.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
                             lstclsAgent.Add(clsAgent);
                         }
                     }
@@ -271,7 +271,7 @@ namespace Minicompte.WCF
                         clsAgent.clsResultat = new Minicompte.DTO.Common.clsResultat();
                         clsAgent.clsResultat.SL_CODEMESSAGE = "GNE0280";
                         clsAgent.clsResultat.SL_RESULTAT = "FALSE";
-                        clsAgent.clsResultat.SL_MESSAGE = "" + "Aucun élément trouvé !!!";
+                        clsAgent.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
                         lstclsAgent.Add(clsAgent);
                     }
                 }
@@ -334,7 +334,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! clsObjetEnvoi";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     // On an early return the list holds just this entry, so index 0 is the error
                     // being reported.
@@ -347,7 +347,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! TYPEOPERATION";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte[0];
                 }
@@ -360,7 +360,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! AB_CODEABREVIATIONCOMPTE";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! AB_CODEABREVIATIONCOMPTE";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte[0];
                 }
@@ -373,7 +373,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! ET_CODEETABLISSEMENT";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! ET_CODEETABLISSEMENT";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte[0];
                 }
@@ -384,7 +384,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! AB_ABREVIATIONCOMPTE";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! AB_ABREVIATIONCOMPTE";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte[0];
                 }
@@ -395,7 +395,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! AB_ACTIF";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! AB_ACTIF";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte[0];
                 }
@@ -406,7 +406,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! AB_ABREVIATIONCOMPTEDESCRIPTION";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! AB_ABREVIATIONCOMPTEDESCRIPTION";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte[0];
                 }
@@ -453,7 +453,7 @@ namespace Minicompte.WCF
                         clsAbreviationcompte1.clsResultat = new Minicompte.DTO.Common.clsResultat();
                         clsAbreviationcompte1.clsResultat.SL_CODEMESSAGE = "SUCCESS";
                         clsAbreviationcompte1.clsResultat.SL_RESULTAT = "TRUE";
-                        clsAbreviationcompte1.clsResultat.SL_MESSAGE = "" + "Mise à jour effectuée !!!";
+                        clsAbreviationcompte1.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
                         lstclsAbreviationcompte.Add(clsAbreviationcompte1);
                     }
                 }
@@ -515,7 +515,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! clsObjetEnvoi";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte;
                 }
@@ -526,7 +526,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! TYPEOPERATION";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte;
                 }
@@ -566,7 +566,7 @@ namespace Minicompte.WCF
                                 clsAbreviationcompte.AB_ACTIF = dr["AB_ACTIF"].ToString();
                                 clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "SUCCESS";
                                 clsAbreviationcompte.clsResultat.SL_RESULTAT = "TRUE";
-                                clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Mise à jour effectuée !!!";
+                                clsAbreviationcompte.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
                                 lstclsAbreviationcompte.Add(clsAbreviationcompte);
                             }
                         }
@@ -576,7 +576,7 @@ namespace Minicompte.WCF
                             clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                             clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0280";
                             clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                            clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Aucun élément trouvé !!!";
+                            clsAbreviationcompte.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
                             lstclsAbreviationcompte.Add(clsAbreviationcompte);
                         }
                     }
@@ -586,7 +586,7 @@ namespace Minicompte.WCF
                         clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                         clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0280";
                         clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                        clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Aucun élément trouvé !!!";
+                        clsAbreviationcompte.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
                         lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     }
                 }
@@ -643,7 +643,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! clsObjetEnvoi";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte;
                 }
@@ -654,7 +654,7 @@ namespace Minicompte.WCF
                     clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                     clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0001";
                     clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Saisie obligatoire !!! TYPEOPERATION";
+                    clsAbreviationcompte.clsResultat.SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION";
                     lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     return lstclsAbreviationcompte;
                 }
@@ -691,7 +691,7 @@ namespace Minicompte.WCF
                                 clsAbreviationcompte.AB_ABREVIATIONCOMPTE = dr["AB_ABREVIATIONCOMPTE"].ToString();
                                 clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "SUCCESS";
                                 clsAbreviationcompte.clsResultat.SL_RESULTAT = "TRUE";
-                                clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Mise à jour effectuée !!!";
+                                clsAbreviationcompte.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
                                 lstclsAbreviationcompte.Add(clsAbreviationcompte);
                             }
                         }
@@ -701,7 +701,7 @@ namespace Minicompte.WCF
                             clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                             clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0280";
                             clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                            clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Aucun élément trouvé !!!";
+                            clsAbreviationcompte.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
                             lstclsAbreviationcompte.Add(clsAbreviationcompte);
                         }
                     }
@@ -711,7 +711,7 @@ namespace Minicompte.WCF
                         clsAbreviationcompte.clsResultat = new Minicompte.DTO.Common.clsResultat();
                         clsAbreviationcompte.clsResultat.SL_CODEMESSAGE = "GNE0280";
                         clsAbreviationcompte.clsResultat.SL_RESULTAT = "FALSE";
-                        clsAbreviationcompte.clsResultat.SL_MESSAGE = "" + "Aucun élément trouvé !!!";
+                        clsAbreviationcompte.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
                         lstclsAbreviationcompte.Add(clsAbreviationcompte);
                     }
                 }

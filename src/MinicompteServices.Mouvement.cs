@@ -207,7 +207,7 @@ namespace Minicompte.WCF
                     BOJclsMouvements.MO_ANNULATION = dtoTM.MO_ANNULATION;
                     BOJclsMouvements.TYPEOPERATION = dtoTM.clsObjetEnvoi.TYPEOPERATION;
                     clsObjetRetour.SetValue(true, clsMouvementsWSBLL.pvgMiseajour(clsDonnee, BOJclsMouvements, clsObjetEnvoi), "Mise à jour effectuée !!!");
-                    if (clsObjetRetour.OR_BOOLEEN == true)
+                    if (clsObjetRetour.OR_BOOLEEN)
                     {
                         var _clsMouvement = new DTO.clsMouvements();
                         _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -289,7 +289,7 @@ namespace Minicompte.WCF
                     clsMouvementsWSBLL clsMouvementsWSBLL = new clsMouvementsWSBLL();
                     clsObjetEnvoi.OE_PARAM = dtoTM.OE_PARAM;
                     clsObjetRetour.SetValue(true, clsMouvementsWSBLL.pvgChargerDansDataSet(clsDonnee, clsObjetEnvoi), "Mise à jour effectuée !!!");
-                    if (clsObjetRetour.OR_BOOLEEN == true)
+                    if (clsObjetRetour.OR_BOOLEEN)
                     {
                         if (clsObjetRetour.OR_DATASET.Tables[0].Rows.Count > 0)
                         {
@@ -405,7 +405,7 @@ namespace Minicompte.WCF
                     clsMouvementsWSBLL clsMouvementsWSBLL = new clsMouvementsWSBLL();
                     clsObjetEnvoi.OE_PARAM = dtoTM.OE_PARAM;
                     clsObjetRetour.SetValue(true, clsMouvementsWSBLL.pvgChargerDansDataSetPourCombo(clsDonnee, clsObjetEnvoi), "Mise à jour effectuée !!!");
-                    if (clsObjetRetour.OR_BOOLEEN == true)
+                    if (clsObjetRetour.OR_BOOLEEN)
                     {
                         if (clsObjetRetour.OR_DATASET.Tables[0].Rows.Count > 0)
                         {
