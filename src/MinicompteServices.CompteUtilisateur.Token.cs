@@ -374,22 +374,22 @@ namespace Minicompte.WCF
                         }
                         else
                         {
-                            var clsCompteutilisateur = new clsToken();
-                            clsCompteutilisateur.clsResultat = new clsResultat();
-                            clsCompteutilisateur.clsResultat.SL_CODEMESSAGE = "GNE0280";
-                            clsCompteutilisateur.clsResultat.SL_RESULTAT = "FALSE";
-                            clsCompteutilisateur.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
-                            clsTokens.Add(clsCompteutilisateur);
+                            var clstoken = new clsToken();
+                            clstoken.clsResultat = new clsResultat();
+                            clstoken.clsResultat.SL_CODEMESSAGE = "GNE0280";
+                            clstoken.clsResultat.SL_RESULTAT = "FALSE";
+                            clstoken.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
+                            clsTokens.Add(clstoken);
                         }
                     }
                     else
                     {
-                        var clsCompteutilisateur = new clsToken();
-                        clsCompteutilisateur.clsResultat = new clsResultat();
-                        clsCompteutilisateur.clsResultat.SL_CODEMESSAGE = "GNE0280";
-                        clsCompteutilisateur.clsResultat.SL_RESULTAT = "FALSE";
-                        clsCompteutilisateur.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
-                        clsTokens.Add(clsCompteutilisateur);
+                        var clstoken = new clsToken();
+                        clstoken.clsResultat = new clsResultat();
+                        clstoken.clsResultat.SL_CODEMESSAGE = "GNE0280";
+                        clstoken.clsResultat.SL_RESULTAT = "FALSE";
+                        clstoken.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
+                        clsTokens.Add(clstoken);
                     }
 
 
@@ -485,22 +485,22 @@ namespace Minicompte.WCF
                         }
                         else
                         {
-                            var clsCompteutilisateur = new clsToken();
-                            clsCompteutilisateur.clsResultat = new clsResultat();
-                            clsCompteutilisateur.clsResultat.SL_CODEMESSAGE = "GNE0280";
-                            clsCompteutilisateur.clsResultat.SL_RESULTAT = "FALSE";
-                            clsCompteutilisateur.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
-                            clsTokens.Add(clsCompteutilisateur);
+                            var clstoken = new clsToken();
+                            clstoken.clsResultat = new clsResultat();
+                            clstoken.clsResultat.SL_CODEMESSAGE = "GNE0280";
+                            clstoken.clsResultat.SL_RESULTAT = "FALSE";
+                            clstoken.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
+                            clsTokens.Add(clstoken);
                         }
                     }
                     else
                     {
-                        var clsCompteutilisateur = new clsToken();
-                        clsCompteutilisateur.clsResultat = new clsResultat();
-                        clsCompteutilisateur.clsResultat.SL_CODEMESSAGE = "GNE0280";
-                        clsCompteutilisateur.clsResultat.SL_RESULTAT = "FALSE";
-                        clsCompteutilisateur.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
-                        clsTokens.Add(clsCompteutilisateur);
+                        var clstoken = new clsToken();
+                        clstoken.clsResultat = new clsResultat();
+                        clstoken.clsResultat.SL_CODEMESSAGE = "GNE0280";
+                        clstoken.clsResultat.SL_RESULTAT = "FALSE";
+                        clstoken.clsResultat.SL_MESSAGE = "Aucun élément trouvé !!!";
+                        clsTokens.Add(clstoken);
                     }
 
 

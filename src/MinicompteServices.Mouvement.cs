@@ -28,9 +28,9 @@ namespace Minicompte.WCF
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
             List<DTO.clsMouvements> _clsMouvements = new List<DTO.clsMouvements>();
             Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-            foreach (var dtoTM in Objets)
+            foreach (var item in Objets)
             {
-                if (dtoTM.clsObjetEnvoi == null)
+                if (item.clsObjetEnvoi == null)
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -41,7 +41,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.clsObjetEnvoi.TYPEOPERATION))
+                if (String.IsNullOrEmpty(item.clsObjetEnvoi.TYPEOPERATION))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -52,7 +52,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.AN_CODEANTENNE))
+                if (String.IsNullOrEmpty(item.AN_CODEANTENNE))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -63,7 +63,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.MO_DATEPIECE))
+                if (String.IsNullOrEmpty(item.MO_DATEPIECE))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -74,7 +74,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.MO_NUMPIECE))
+                if (String.IsNullOrEmpty(item.MO_NUMPIECE))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -85,7 +85,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.MO_NUMSEQUENCE))
+                if (String.IsNullOrEmpty(item.MO_NUMSEQUENCE))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -96,7 +96,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.CO_CODECOMPTE) && (dtoTM.clsObjetEnvoi.TYPEOPERATION == "0" || dtoTM.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (String.IsNullOrEmpty(item.CO_CODECOMPTE) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -107,7 +107,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.AG_CODEAGENT) && (dtoTM.clsObjetEnvoi.TYPEOPERATION == "0" || dtoTM.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (String.IsNullOrEmpty(item.AG_CODEAGENT) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -118,7 +118,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.MO_DATESAISIE) && (dtoTM.clsObjetEnvoi.TYPEOPERATION == "0" || dtoTM.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (String.IsNullOrEmpty(item.MO_DATESAISIE) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -129,7 +129,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.MO_REFERENCEPIECE) && (dtoTM.clsObjetEnvoi.TYPEOPERATION == "0" || dtoTM.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (String.IsNullOrEmpty(item.MO_REFERENCEPIECE) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -140,7 +140,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.MO_LIBELLE) && (dtoTM.clsObjetEnvoi.TYPEOPERATION == "0" || dtoTM.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (String.IsNullOrEmpty(item.MO_LIBELLE) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -151,7 +151,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.MO_MONTANTDEBIT) && (dtoTM.clsObjetEnvoi.TYPEOPERATION == "0" || dtoTM.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (String.IsNullOrEmpty(item.MO_MONTANTDEBIT) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -162,7 +162,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.MO_MONTANTCREDIT) && (dtoTM.clsObjetEnvoi.TYPEOPERATION == "0" || dtoTM.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (String.IsNullOrEmpty(item.MO_MONTANTCREDIT) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -173,7 +173,7 @@ namespace Minicompte.WCF
                     return _clsMouvements[0];
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.MO_ANNULATION) && (dtoTM.clsObjetEnvoi.TYPEOPERATION == "0" || dtoTM.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (String.IsNullOrEmpty(item.MO_ANNULATION) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -188,24 +188,24 @@ namespace Minicompte.WCF
             try
             {
                 clsDonnee.pvgDemarrerTransaction();
-                foreach (var dtoTM in Objets)
+                foreach (var item in Objets)
                 {
                     clsObjetEnvoi = new BOJ.clsObjetEnvoi();
                     clsMouvementsWSBLL clsMouvementsWSBLL = new clsMouvementsWSBLL();
                     BOJ.clsMouvements BOJclsMouvements = new BOJ.clsMouvements();
-                    BOJclsMouvements.AN_CODEANTENNE = dtoTM.AN_CODEANTENNE;
-                    BOJclsMouvements.MO_DATEPIECE = DateTime.Parse(dtoTM.MO_DATEPIECE);
-                    BOJclsMouvements.MO_NUMPIECE = dtoTM.MO_NUMPIECE;
-                    BOJclsMouvements.MO_NUMSEQUENCE = dtoTM.MO_NUMSEQUENCE;
-                    BOJclsMouvements.CO_CODECOMPTE = dtoTM.CO_CODECOMPTE;
-                    BOJclsMouvements.AG_CODEAGENT = dtoTM.AG_CODEAGENT;
-                    BOJclsMouvements.MO_DATESAISIE = String.IsNullOrEmpty(dtoTM.MO_DATESAISIE) ? DateTime.MinValue : DateTime.Parse(dtoTM.MO_DATESAISIE);
-                    BOJclsMouvements.MO_REFERENCEPIECE = dtoTM.MO_REFERENCEPIECE;
-                    BOJclsMouvements.MO_LIBELLE = dtoTM.MO_LIBELLE;
-                    BOJclsMouvements.MO_MONTANTDEBIT = String.IsNullOrEmpty(dtoTM.MO_MONTANTDEBIT) ? 0 : double.Parse(dtoTM.MO_MONTANTDEBIT);
-                    BOJclsMouvements.MO_MONTANTCREDIT = String.IsNullOrEmpty(dtoTM.MO_MONTANTCREDIT) ? 0 : double.Parse(dtoTM.MO_MONTANTCREDIT);
-                    BOJclsMouvements.MO_ANNULATION = dtoTM.MO_ANNULATION;
-                    BOJclsMouvements.TYPEOPERATION = dtoTM.clsObjetEnvoi.TYPEOPERATION;
+                    BOJclsMouvements.AN_CODEANTENNE = item.AN_CODEANTENNE;
+                    BOJclsMouvements.MO_DATEPIECE = DateTime.Parse(item.MO_DATEPIECE);
+                    BOJclsMouvements.MO_NUMPIECE = item.MO_NUMPIECE;
+                    BOJclsMouvements.MO_NUMSEQUENCE = item.MO_NUMSEQUENCE;
+                    BOJclsMouvements.CO_CODECOMPTE = item.CO_CODECOMPTE;
+                    BOJclsMouvements.AG_CODEAGENT = item.AG_CODEAGENT;
+                    BOJclsMouvements.MO_DATESAISIE = String.IsNullOrEmpty(item.MO_DATESAISIE) ? DateTime.MinValue : DateTime.Parse(item.MO_DATESAISIE);
+                    BOJclsMouvements.MO_REFERENCEPIECE = item.MO_REFERENCEPIECE;
+                    BOJclsMouvements.MO_LIBELLE = item.MO_LIBELLE;
+                    BOJclsMouvements.MO_MONTANTDEBIT = String.IsNullOrEmpty(item.MO_MONTANTDEBIT) ? 0 : double.Parse(item.MO_MONTANTDEBIT);
+                    BOJclsMouvements.MO_MONTANTCREDIT = String.IsNullOrEmpty(item.MO_MONTANTCREDIT) ? 0 : double.Parse(item.MO_MONTANTCREDIT);
+                    BOJclsMouvements.MO_ANNULATION = item.MO_ANNULATION;
+                    BOJclsMouvements.TYPEOPERATION = item.clsObjetEnvoi.TYPEOPERATION;
                     clsObjetRetour.SetValue(true, clsMouvementsWSBLL.pvgMiseajour(clsDonnee, BOJclsMouvements, clsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (clsObjetRetour.OR_BOOLEEN)
                     {
@@ -255,9 +255,9 @@ namespace Minicompte.WCF
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
             List<DTO.clsMouvements> _clsMouvements = new List<DTO.clsMouvements>();
             Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-            foreach (var dtoTM in Objets)
+            foreach (var item in Objets)
             {
-                if (dtoTM.clsObjetEnvoi == null)
+                if (item.clsObjetEnvoi == null)
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -268,7 +268,7 @@ namespace Minicompte.WCF
                     return _clsMouvements;
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.clsObjetEnvoi.TYPEOPERATION))
+                if (String.IsNullOrEmpty(item.clsObjetEnvoi.TYPEOPERATION))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -283,11 +283,11 @@ namespace Minicompte.WCF
             try
             {
                 clsDonnee.pvgDemarrerTransaction();
-                foreach (var dtoTM in Objets)
+                foreach (var item in Objets)
                 {
                     clsObjetEnvoi = new BOJ.clsObjetEnvoi();
                     clsMouvementsWSBLL clsMouvementsWSBLL = new clsMouvementsWSBLL();
-                    clsObjetEnvoi.OE_PARAM = dtoTM.OE_PARAM;
+                    clsObjetEnvoi.OE_PARAM = item.OE_PARAM;
                     clsObjetRetour.SetValue(true, clsMouvementsWSBLL.pvgChargerDansDataSet(clsDonnee, clsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (clsObjetRetour.OR_BOOLEEN)
                     {
@@ -371,9 +371,9 @@ namespace Minicompte.WCF
             clsDonnee.vogUtilisateur = clsObjetEnvoi.OE_X;
             List<DTO.clsMouvements> _clsMouvements = new List<DTO.clsMouvements>();
             Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-            foreach (var dtoTM in Objets)
+            foreach (var item in Objets)
             {
-                if (dtoTM.clsObjetEnvoi == null)
+                if (item.clsObjetEnvoi == null)
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -384,7 +384,7 @@ namespace Minicompte.WCF
                     return _clsMouvements;
                 }
 
-                if (String.IsNullOrEmpty(dtoTM.clsObjetEnvoi.TYPEOPERATION))
+                if (String.IsNullOrEmpty(item.clsObjetEnvoi.TYPEOPERATION))
                 {
                     var _clsMouvement = new DTO.clsMouvements();
                     _clsMouvement.clsResultat = new DTO.Common.clsResultat();
@@ -399,11 +399,11 @@ namespace Minicompte.WCF
             try
             {
                 clsDonnee.pvgDemarrerTransaction();
-                foreach (var dtoTM in Objets)
+                foreach (var item in Objets)
                 {
                     clsObjetEnvoi = new BOJ.clsObjetEnvoi();
                     clsMouvementsWSBLL clsMouvementsWSBLL = new clsMouvementsWSBLL();
-                    clsObjetEnvoi.OE_PARAM = dtoTM.OE_PARAM;
+                    clsObjetEnvoi.OE_PARAM = item.OE_PARAM;
                     clsObjetRetour.SetValue(true, clsMouvementsWSBLL.pvgChargerDansDataSetPourCombo(clsDonnee, clsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (clsObjetRetour.OR_BOOLEEN)
                     {

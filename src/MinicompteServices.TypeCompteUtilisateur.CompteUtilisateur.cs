@@ -28,20 +28,20 @@ namespace Minicompte.WCF
             List<DTO.clsTypecompteutilisateur> listretour = new List<DTO.clsTypecompteutilisateur>();
 
             System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-            foreach (clsObjetEnvoiListe items in Objets)
+            foreach (clsObjetEnvoiListe item in Objets)
             {
-                if (items.clsObjetEnvoi == null) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour; }
-                if (string.IsNullOrEmpty(items.clsObjetEnvoi.TYPEOPERATION)) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION" } }); return listretour; }
+                if (item.clsObjetEnvoi == null) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour; }
+                if (string.IsNullOrEmpty(item.clsObjetEnvoi.TYPEOPERATION)) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION" } }); return listretour; }
             }
 
             try
             {
                 clsDonnee.pvgDemarrerTransaction();
-                foreach (clsObjetEnvoiListe items in Objets)
+                foreach (clsObjetEnvoiListe item in Objets)
                 {
                     clsObjetEnvoi = new BOJ.clsObjetEnvoi();
                     clsTypecompteutilisateurWSBLL clsTypecompteutilisateurWSBLL = new clsTypecompteutilisateurWSBLL(); 
-                    clsObjetEnvoi.OE_PARAM = items.OE_PARAM;
+                    clsObjetEnvoi.OE_PARAM = item.OE_PARAM;
                     
                     clsReturn.SetValue(true, clsTypecompteutilisateurWSBLL.pvgChargerDansDataSet(clsDonnee, clsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (clsReturn.OR_BOOLEEN)
@@ -76,19 +76,19 @@ namespace Minicompte.WCF
                     }
                 }
             }
-            catch (SqlException ex1)
+            catch (SqlException sqlex)
             {
                 listretour.Add(new DTO.clsTypecompteutilisateur
                 {
-                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex1.Message }
+                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = sqlex.Message }
 
                 });
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
                 listretour.Add(new DTO.clsTypecompteutilisateur
                 {
-                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex2.Message }
+                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex.Message }
 
                 });
             }
@@ -112,20 +112,20 @@ namespace Minicompte.WCF
             List<DTO.clsTypecompteutilisateur> listretour = new List<DTO.clsTypecompteutilisateur>();
 
             System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-            foreach (clsObjetEnvoiListe items in Objets)
+            foreach (clsObjetEnvoiListe item in Objets)
             {
-                if (items.clsObjetEnvoi == null) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour; }
-                if (string.IsNullOrEmpty(items.clsObjetEnvoi.TYPEOPERATION)) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION" } }); return listretour; }
+                if (item.clsObjetEnvoi == null) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour; }
+                if (string.IsNullOrEmpty(item.clsObjetEnvoi.TYPEOPERATION)) { listretour.Add(new DTO.clsTypecompteutilisateur() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION" } }); return listretour; }
             }
 
             try
             {
                 clsDonnee.pvgDemarrerTransaction();
-                foreach (clsObjetEnvoiListe items in Objets)
+                foreach (clsObjetEnvoiListe item in Objets)
                 {
                     clsObjetEnvoi = new BOJ.clsObjetEnvoi();
                     clsTypecompteutilisateurWSBLL clsTypecompteutilisateurWSBLL = new clsTypecompteutilisateurWSBLL();
-                    clsObjetEnvoi.OE_PARAM = items.OE_PARAM;
+                    clsObjetEnvoi.OE_PARAM = item.OE_PARAM;
 
                     clsReturn.SetValue(true, clsTypecompteutilisateurWSBLL.pvgChargerDansDataSetPourCombo(clsDonnee, clsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (clsReturn.OR_BOOLEEN)
@@ -160,19 +160,19 @@ namespace Minicompte.WCF
                     }
                 }
             }
-            catch (SqlException ex1)
+            catch (SqlException sqlex)
             {
                 listretour.Add(new DTO.clsTypecompteutilisateur
                 {
-                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex1.Message }
+                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = sqlex.Message }
 
                 });
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
                 listretour.Add(new DTO.clsTypecompteutilisateur
                 {
-                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex2.Message }
+                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex.Message }
 
                 });
             }
@@ -196,30 +196,30 @@ namespace Minicompte.WCF
             List<DTO.clsCompteutilisateurs> listretour = new List<DTO.clsCompteutilisateurs>();
 
             System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-            foreach (DTO.clsCompteutilisateurs items in Objets)
+            foreach (DTO.clsCompteutilisateurs item in Objets)
             {
-                if (items.clsObjetEnvoi == null) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour[0]; }
-                if (string.IsNullOrEmpty(items.clsObjetEnvoi.TYPEOPERATION)) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION" } }); return listretour[0]; }
+                if (item.clsObjetEnvoi == null) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour[0]; }
+                if (string.IsNullOrEmpty(item.clsObjetEnvoi.TYPEOPERATION)) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION" } }); return listretour[0]; }
 
-                if (string.IsNullOrEmpty(items.CU_CODECOMPTEUTILISATEUR) && (items.clsObjetEnvoi.TYPEOPERATION == "1" || items.clsObjetEnvoi.TYPEOPERATION == "2"))
+                if (string.IsNullOrEmpty(item.CU_CODECOMPTEUTILISATEUR) && (item.clsObjetEnvoi.TYPEOPERATION == "1" || item.clsObjetEnvoi.TYPEOPERATION == "2"))
                 { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! CU_CODECOMPTEUTILISATEUR" } }); return listretour[0]; }
 
-                if (string.IsNullOrEmpty(items.AN_CODEANTENNE) && (items.clsObjetEnvoi.TYPEOPERATION == "0" || items.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (string.IsNullOrEmpty(item.AN_CODEANTENNE) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! AN_CODEANTENNE" } }); return listretour[0]; }
 
-                if (string.IsNullOrEmpty(items.AG_CODEAGENT) && (items.clsObjetEnvoi.TYPEOPERATION == "0" || items.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (string.IsNullOrEmpty(item.AG_CODEAGENT) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! AG_CODEAGENT" } }); return listretour[0]; }
 
-                if (string.IsNullOrEmpty(items.TU_CODETYPECOMPTEUTILISATEUR) && (items.clsObjetEnvoi.TYPEOPERATION == "0" || items.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (string.IsNullOrEmpty(item.TU_CODETYPECOMPTEUTILISATEUR) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! TU_CODETYPECOMPTEUTILISATEUR" } }); return listretour[0]; }
 
-                if (string.IsNullOrEmpty(items.CU_LOGIN) && (items.clsObjetEnvoi.TYPEOPERATION == "0" || items.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (string.IsNullOrEmpty(item.CU_LOGIN) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! CU_LOGIN" } }); return listretour[0]; }
 
-                if (string.IsNullOrEmpty(items.CU_PWD) && (items.clsObjetEnvoi.TYPEOPERATION == "0" || items.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (string.IsNullOrEmpty(item.CU_PWD) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! CU_PWD" } }); return listretour[0]; }
 
-                if (string.IsNullOrEmpty(items.CU_DATESAISIE) && (items.clsObjetEnvoi.TYPEOPERATION == "0" || items.clsObjetEnvoi.TYPEOPERATION == "1"))
+                if (string.IsNullOrEmpty(item.CU_DATESAISIE) && (item.clsObjetEnvoi.TYPEOPERATION == "0" || item.clsObjetEnvoi.TYPEOPERATION == "1"))
                 { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! CU_DATESAISIE" } }); return listretour[0]; }
 
             }
@@ -227,20 +227,20 @@ namespace Minicompte.WCF
             try
             {
                 clsDonnee.pvgDemarrerTransaction();
-                foreach (DTO.clsCompteutilisateurs items in Objets)
+                foreach (DTO.clsCompteutilisateurs item in Objets)
                 {
                     clsObjetEnvoi = new BOJ.clsObjetEnvoi();
                     clsCompteutilisateursWSBLL clsCompteutilisateursWSBLL = new clsCompteutilisateursWSBLL();
                     BOJ.clsCompteutilisateurs clsCompteutilisateurs = new BOJ.clsCompteutilisateurs();
                     
-                    clsCompteutilisateurs.CU_CODECOMPTEUTILISATEUR = items.CU_CODECOMPTEUTILISATEUR;
-                    clsCompteutilisateurs.AN_CODEANTENNE = items.AN_CODEANTENNE;
-                    clsCompteutilisateurs.AG_CODEAGENT = items.AG_CODEAGENT;
-                    clsCompteutilisateurs.TU_CODETYPECOMPTEUTILISATEUR = items.TU_CODETYPECOMPTEUTILISATEUR;
-                    clsCompteutilisateurs.CU_LOGIN = items.CU_LOGIN;
-                    clsCompteutilisateurs.CU_PWD = items.CU_PWD;
-                    clsCompteutilisateurs.CU_DATESAISIE = string.IsNullOrEmpty(items.CU_DATESAISIE) ? DateTime.MinValue : DateTime.Parse(items.CU_DATESAISIE);
-                    clsCompteutilisateurs.TYPEOPERATION = items.clsObjetEnvoi.TYPEOPERATION;
+                    clsCompteutilisateurs.CU_CODECOMPTEUTILISATEUR = item.CU_CODECOMPTEUTILISATEUR;
+                    clsCompteutilisateurs.AN_CODEANTENNE = item.AN_CODEANTENNE;
+                    clsCompteutilisateurs.AG_CODEAGENT = item.AG_CODEAGENT;
+                    clsCompteutilisateurs.TU_CODETYPECOMPTEUTILISATEUR = item.TU_CODETYPECOMPTEUTILISATEUR;
+                    clsCompteutilisateurs.CU_LOGIN = item.CU_LOGIN;
+                    clsCompteutilisateurs.CU_PWD = item.CU_PWD;
+                    clsCompteutilisateurs.CU_DATESAISIE = string.IsNullOrEmpty(item.CU_DATESAISIE) ? DateTime.MinValue : DateTime.Parse(item.CU_DATESAISIE);
+                    clsCompteutilisateurs.TYPEOPERATION = item.clsObjetEnvoi.TYPEOPERATION;
                     
                     clsReturn.SetValue(true, clsCompteutilisateursWSBLL.pvgMiseajour(clsDonnee, clsCompteutilisateurs, clsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (clsReturn.OR_BOOLEEN)
@@ -252,21 +252,21 @@ namespace Minicompte.WCF
                     }
                 }
             }
-            catch (SqlException ex1)
+            catch (SqlException sqlex)
             {
                 clsReturn.OR_BOOLEEN = false;
                 listretour.Add(new DTO.clsCompteutilisateurs
                 {
-                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex1.Message }
+                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = sqlex.Message }
 
                 });
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
                 clsReturn.OR_BOOLEEN = false;
                 listretour.Add(new DTO.clsCompteutilisateurs
                 {
-                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex2.Message }
+                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex.Message }
 
                 });
             }
@@ -291,20 +291,20 @@ namespace Minicompte.WCF
             List<DTO.clsCompteutilisateurs> listretour = new List<DTO.clsCompteutilisateurs>();
 
             System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-            foreach (clsObjetEnvoiListe items in Objets)
+            foreach (clsObjetEnvoiListe item in Objets)
             {
-                if (items.clsObjetEnvoi == null) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour; }
-                if (string.IsNullOrEmpty(items.clsObjetEnvoi.TYPEOPERATION)) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION" } }); return listretour; }
+                if (item.clsObjetEnvoi == null) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! clsObjetEnvoi" } }); return listretour; }
+                if (string.IsNullOrEmpty(item.clsObjetEnvoi.TYPEOPERATION)) { listretour.Add(new DTO.clsCompteutilisateurs() { clsResultat = new DTO.Common.clsResultat() { SL_CODEMESSAGE = "GNE0001", SL_RESULTAT = "FALSE", SL_MESSAGE = "Saisie obligatoire !!! TYPEOPERATION" } }); return listretour; }
             }
 
             try
             {
                 clsDonnee.pvgDemarrerTransaction();
-                foreach (clsObjetEnvoiListe items in Objets)
+                foreach (clsObjetEnvoiListe item in Objets)
                 {
                     clsObjetEnvoi = new BOJ.clsObjetEnvoi();
                     clsCompteutilisateursWSBLL clsCompteutilisateursWSBLL = new clsCompteutilisateursWSBLL();
-                    clsObjetEnvoi.OE_PARAM = items.OE_PARAM;
+                    clsObjetEnvoi.OE_PARAM = item.OE_PARAM;
                     
                     clsReturn.SetValue(true, clsCompteutilisateursWSBLL.pvgChargerDansDataSet(clsDonnee, clsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (clsReturn.OR_BOOLEEN)
@@ -344,19 +344,19 @@ namespace Minicompte.WCF
                     }
                 }
             }
-            catch (SqlException ex1)
+            catch (SqlException sqlex)
             {
                 listretour.Add(new DTO.clsCompteutilisateurs
                 {
-                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex1.Message }
+                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = sqlex.Message }
 
                 });
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
                 listretour.Add(new DTO.clsCompteutilisateurs
                 {
-                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex2.Message }
+                    clsResultat = new DTO.Common.clsResultat() { SL_RESULTAT = "FALSE", SL_MESSAGE = ex.Message }
 
                 });
             }

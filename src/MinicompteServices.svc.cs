@@ -142,18 +142,18 @@ namespace Minicompte.WCF
                     // set on the earlier instance are not passed to pvgMiseajour.
                     lclsObjetEnvoi = new clsObjetEnvoi();
                     clsAntenneWSBLL lclsAntenneWSBLL = new clsAntenneWSBLL();
-                    Minicompte.BOJ.clsAntenne lclsAntenneBLL = new Minicompte.BOJ.clsAntenne();
-                    lclsAntenneBLL.ET_CODEETABLISSEMENT = lclsAntenne.ET_CODEETABLISSEMENT;
-                    lclsAntenneBLL.AN_CODEANTENNE = lclsAntenne.AN_CODEANTENNE;
-                    lclsAntenneBLL.AN_LIBELLEANTENNE = lclsAntenne.AN_LIBELLEANTENNE;
-                    lclsAntenneBLL.AN_TELEPHONEANTENNE = lclsAntenne.AN_TELEPHONEANTENNE;
-                    lclsAntenneBLL.AN_EMAILANTENNE = lclsAntenne.AN_EMAILANTENNE;
-                    lclsAntenneBLL.TYPEOPERATION = lclsAntenne.clsObjetEnvoi.TYPEOPERATION;
+                    Minicompte.BOJ.clsAntenne lclsAntenneBOJ = new Minicompte.BOJ.clsAntenne();
+                    lclsAntenneBOJ.ET_CODEETABLISSEMENT = lclsAntenne.ET_CODEETABLISSEMENT;
+                    lclsAntenneBOJ.AN_CODEANTENNE = lclsAntenne.AN_CODEANTENNE;
+                    lclsAntenneBOJ.AN_LIBELLEANTENNE = lclsAntenne.AN_LIBELLEANTENNE;
+                    lclsAntenneBOJ.AN_TELEPHONEANTENNE = lclsAntenne.AN_TELEPHONEANTENNE;
+                    lclsAntenneBOJ.AN_EMAILANTENNE = lclsAntenne.AN_EMAILANTENNE;
+                    lclsAntenneBOJ.TYPEOPERATION = lclsAntenne.clsObjetEnvoi.TYPEOPERATION;
                     // SetValue always receives true as its first argument, so the flag checked
                     // just below is set by that argument rather than by the value pvgMiseajour
                     // returns; a failure inside the update only reaches the caller as an
                     // exception.
-                    lclsObjetRetour.SetValue(true, lclsAntenneWSBLL.pvgMiseajour(clsDonnee, lclsAntenneBLL, lclsObjetEnvoi), "Mise à jour effectuée !!!");
+                    lclsObjetRetour.SetValue(true, lclsAntenneWSBLL.pvgMiseajour(clsDonnee, lclsAntenneBOJ, lclsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (lclsObjetRetour.OR_BOOLEEN)
                     {
                         clsAntenne lclsErreurClient = new clsAntenne();
@@ -570,16 +570,16 @@ namespace Minicompte.WCF
                 {
                     lclsObjetEnvoi = new clsObjetEnvoi();
                     clsAgentWSBLL lclsAgentWSBLL = new clsAgentWSBLL();
-                    Minicompte.BOJ.clsAgent lclsAgentBLL = new Minicompte.BOJ.clsAgent();
-                    lclsAgentBLL.AN_CODEANTENNE = lclsAgent.AN_CODEANTENNE;
-                    lclsAgentBLL.AG_CODEAGENT = lclsAgent.AG_CODEAGENT;
-                    lclsAgentBLL.AG_NOMPRENOMSAGENT = lclsAgent.AG_NOMPRENOMSAGENT;
-                    lclsAgentBLL.AG_TELEPHONEAGENT = lclsAgent.AG_TELEPHONEAGENT;
-                    lclsAgentBLL.AG_EMAILAGENT = lclsAgent.AG_EMAILAGENT;
-                    lclsAgentBLL.TYPEOPERATION = lclsAgent.clsObjetEnvoi.TYPEOPERATION;
+                    Minicompte.BOJ.clsAgent lclsAgentBOJ = new Minicompte.BOJ.clsAgent();
+                    lclsAgentBOJ.AN_CODEANTENNE = lclsAgent.AN_CODEANTENNE;
+                    lclsAgentBOJ.AG_CODEAGENT = lclsAgent.AG_CODEAGENT;
+                    lclsAgentBOJ.AG_NOMPRENOMSAGENT = lclsAgent.AG_NOMPRENOMSAGENT;
+                    lclsAgentBOJ.AG_TELEPHONEAGENT = lclsAgent.AG_TELEPHONEAGENT;
+                    lclsAgentBOJ.AG_EMAILAGENT = lclsAgent.AG_EMAILAGENT;
+                    lclsAgentBOJ.TYPEOPERATION = lclsAgent.clsObjetEnvoi.TYPEOPERATION;
                     // The flag is forced to true by SetValue, so the success entry below is added
                     // for every agent that does not throw.
-                    lclsObjetRetour.SetValue(true, lclsAgentWSBLL.pvgMiseajour(clsDonnee, lclsAgentBLL, lclsObjetEnvoi), "Mise à jour effectuée !!!");
+                    lclsObjetRetour.SetValue(true, lclsAgentWSBLL.pvgMiseajour(clsDonnee, lclsAgentBOJ, lclsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (lclsObjetRetour.OR_BOOLEEN)
                     {
                         clsAgent lclsErreurClient = new clsAgent();
