@@ -229,24 +229,24 @@ namespace Minicompte.WCF
             catch (SqlException vErreur)
             {
                 objRetour.OR_BOOLEEN = false;
-                var vClsCompte_GNE0001 = new clsCompte();
-                vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                var vClsCompte_Erreur = new clsCompte();
+                vClsCompte_Erreur.clsResultat = new DTO.Common.clsResultat()
                 {
                     SL_RESULTAT = "FALSE",
                     SL_MESSAGE = vErreur.Message
                 };
-                vClsCompte.Add(vClsCompte_GNE0001);
+                vClsCompte.Add(vClsCompte_Erreur);
             }
             catch (System.Exception vErreur)
             {
                 objRetour.OR_BOOLEEN = false;
-                var vClsCompte_GNE0001 = new clsCompte();
-                vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                var vClsCompte_Erreur = new clsCompte();
+                vClsCompte_Erreur.clsResultat = new DTO.Common.clsResultat()
                 {
                     SL_RESULTAT = "FALSE",
                     SL_MESSAGE = vErreur.Message
                 };
-                vClsCompte.Add(vClsCompte_GNE0001);
+                vClsCompte.Add(vClsCompte_Erreur);
             }
             finally
             {
@@ -363,14 +363,14 @@ namespace Minicompte.WCF
                         }
                         else
                         {
-                            var vClsCompte_GNE0001 = new clsCompte();
-                            vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                            var vClsCompte_GNE0280 = new clsCompte();
+                            vClsCompte_GNE0280.clsResultat = new DTO.Common.clsResultat()
                             {
                                 SL_CODEMESSAGE = "GNE0280",
                                 SL_RESULTAT = "FALSE",
                                 SL_MESSAGE = "Aucun élément trouvé !!!"
                             };
-                            vClsCompte.Add(vClsCompte_GNE0001);
+                            vClsCompte.Add(vClsCompte_GNE0280);
                         }
                     }
                     else
@@ -378,37 +378,37 @@ namespace Minicompte.WCF
                         // When OR_BOOLEEN is not set, the same GNE0280 "nothing found" entry is
                         // added as for an empty table, so the caller cannot tell the two cases
                         // apart.
-                        var vClsCompte_GNE0001 = new clsCompte();
-                        vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                        var vClsCompte_GNE0280 = new clsCompte();
+                        vClsCompte_GNE0280.clsResultat = new DTO.Common.clsResultat()
                         {
                             SL_CODEMESSAGE = "GNE0280",
                             SL_RESULTAT = "FALSE",
                             SL_MESSAGE = "Aucun élément trouvé !!!"
                         };
-                        vClsCompte.Add(vClsCompte_GNE0001);
+                        vClsCompte.Add(vClsCompte_GNE0280);
                     }
                 }
             }
 
             catch (SqlException vErreur)
             {
-                var vClsCompte_GNE0001 = new clsCompte();
-                vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                var vClsCompte_Erreur = new clsCompte();
+                vClsCompte_Erreur.clsResultat = new DTO.Common.clsResultat()
                 {
                     SL_RESULTAT = "FALSE",
                     SL_MESSAGE = vErreur.Message
                 };
-                vClsCompte.Add(vClsCompte_GNE0001);
+                vClsCompte.Add(vClsCompte_Erreur);
             }
             catch (System.Exception vErreur)
             {
-                var vClsCompte_GNE0001 = new clsCompte();
-                vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                var vClsCompte_Erreur = new clsCompte();
+                vClsCompte_Erreur.clsResultat = new DTO.Common.clsResultat()
                 {
                     SL_RESULTAT = "FALSE",
                     SL_MESSAGE = vErreur.Message
                 };
-                vClsCompte.Add(vClsCompte_GNE0001);
+                vClsCompte.Add(vClsCompte_Erreur);
             }
             finally
             {
@@ -503,49 +503,49 @@ namespace Minicompte.WCF
                         }
                         else
                         {
-                            var vClsCompte_GNE0001 = new clsCompte();
-                            vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                            var vClsCompte_GNE0280 = new clsCompte();
+                            vClsCompte_GNE0280.clsResultat = new DTO.Common.clsResultat()
                             {
                                 SL_CODEMESSAGE = "GNE0280",
                                 SL_RESULTAT = "FALSE",
                                 SL_MESSAGE = "Aucun élément trouvé !!!"
                             };
-                            vClsCompte.Add(vClsCompte_GNE0001);
+                            vClsCompte.Add(vClsCompte_GNE0280);
                         }
                     }
                     else
                     {
-                        var vClsCompte_GNE0001 = new clsCompte();
-                        vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                        var vClsCompte_GNE0280 = new clsCompte();
+                        vClsCompte_GNE0280.clsResultat = new DTO.Common.clsResultat()
                         {
                             SL_CODEMESSAGE = "GNE0280",
                             SL_RESULTAT = "FALSE",
                             SL_MESSAGE = "Aucun élément trouvé !!!"
                         };
-                        vClsCompte.Add(vClsCompte_GNE0001);
+                        vClsCompte.Add(vClsCompte_GNE0280);
                     }
                 }
             }
 
             catch (SqlException vErreur)
             {
-                var vClsCompte_GNE0001 = new clsCompte();
-                vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                var vClsCompte_Erreur = new clsCompte();
+                vClsCompte_Erreur.clsResultat = new DTO.Common.clsResultat()
                 {
                     SL_RESULTAT = "FALSE",
                     SL_MESSAGE = vErreur.Message
                 };
-                vClsCompte.Add(vClsCompte_GNE0001);
+                vClsCompte.Add(vClsCompte_Erreur);
             }
             catch (System.Exception vErreur)
             {
-                var vClsCompte_GNE0001 = new clsCompte();
-                vClsCompte_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                var vClsCompte_Erreur = new clsCompte();
+                vClsCompte_Erreur.clsResultat = new DTO.Common.clsResultat()
                 {
                     SL_RESULTAT = "FALSE",
                     SL_MESSAGE = vErreur.Message
                 };
-                vClsCompte.Add(vClsCompte_GNE0001);
+                vClsCompte.Add(vClsCompte_Erreur);
             }
             finally
             {
@@ -670,24 +670,24 @@ namespace Minicompte.WCF
             catch (SqlException vErreur)
             {
                 objRetour.OR_BOOLEEN = false;
-                var vClsTypecompteutilisateur_GNE0001 = new clsTypecompteutilisateur();
-                vClsTypecompteutilisateur_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                var vClsTypecompteutilisateur_Erreur = new clsTypecompteutilisateur();
+                vClsTypecompteutilisateur_Erreur.clsResultat = new DTO.Common.clsResultat()
                 {
                     SL_RESULTAT = "FALSE",
                     SL_MESSAGE = vErreur.Message
                 };
-                vClsTypecompteutilisateur.Add(vClsTypecompteutilisateur_GNE0001);
+                vClsTypecompteutilisateur.Add(vClsTypecompteutilisateur_Erreur);
             }
             catch (System.Exception vErreur)
             {
                 objRetour.OR_BOOLEEN = false;
-                var vClsTypecompteutilisateur_GNE0001 = new clsTypecompteutilisateur();
-                vClsTypecompteutilisateur_GNE0001.clsResultat = new DTO.Common.clsResultat()
+                var vClsTypecompteutilisateur_Erreur = new clsTypecompteutilisateur();
+                vClsTypecompteutilisateur_Erreur.clsResultat = new DTO.Common.clsResultat()
                 {
                     SL_RESULTAT = "FALSE",
                     SL_MESSAGE = vErreur.Message
                 };
-                vClsTypecompteutilisateur.Add(vClsTypecompteutilisateur_GNE0001);
+                vClsTypecompteutilisateur.Add(vClsTypecompteutilisateur_Erreur);
             }
             finally
             {

@@ -156,12 +156,12 @@ namespace Minicompte.WCF
                     lclsObjetRetour.SetValue(true, lclsAntenneWSBLL.pvgMiseajour(clsDonnee, lclsAntenneBOJ, lclsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (lclsObjetRetour.OR_BOOLEEN)
                     {
-                        clsAntenne lclsErreurClient = new clsAntenne();
-                        lclsErreurClient.clsResultat = new clsResultat();
-                        lclsErreurClient.clsResultat.SL_CODEMESSAGE = "SUCCESS";
-                        lclsErreurClient.clsResultat.SL_RESULTAT = "TRUE";
-                        lclsErreurClient.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
-                        lclsListAntenne.Add(lclsErreurClient);
+                        clsAntenne lclsSucces = new clsAntenne();
+                        lclsSucces.clsResultat = new clsResultat();
+                        lclsSucces.clsResultat.SL_CODEMESSAGE = "SUCCESS";
+                        lclsSucces.clsResultat.SL_RESULTAT = "TRUE";
+                        lclsSucces.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
+                        lclsListAntenne.Add(lclsSucces);
                     }
                 }
 
@@ -270,19 +270,19 @@ namespace Minicompte.WCF
 
                             foreach (DataRow lDrDataRow in lclsObjetRetour.OR_DATASET.Tables[0].Rows)
                             {
-                                clsAntenne lclsErreurClient = new clsAntenne();
-                                lclsErreurClient.clsResultat = new clsResultat();
+                                clsAntenne lclsSucces = new clsAntenne();
+                                lclsSucces.clsResultat = new clsResultat();
                                 // Each column is converted with ToString, so a database null comes
                                 // out as an empty string rather than null.
-                                lclsErreurClient.ET_CODEETABLISSEMENT = lDrDataRow["ET_CODEETABLISSEMENT"].ToString();
-                                lclsErreurClient.AN_CODEANTENNE = lDrDataRow["AN_CODEANTENNE"].ToString();
-                                lclsErreurClient.AN_LIBELLEANTENNE = lDrDataRow["AN_LIBELLEANTENNE"].ToString();
-                                lclsErreurClient.AN_TELEPHONEANTENNE = lDrDataRow["AN_TELEPHONEANTENNE"].ToString();
-                                lclsErreurClient.AN_EMAILANTENNE = lDrDataRow["AN_EMAILANTENNE"].ToString();
-                                lclsErreurClient.clsResultat.SL_CODEMESSAGE = "SUCCESS";
-                                lclsErreurClient.clsResultat.SL_RESULTAT = "TRUE";
-                                lclsErreurClient.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
-                                lclsListAntenne.Add(lclsErreurClient);
+                                lclsSucces.ET_CODEETABLISSEMENT = lDrDataRow["ET_CODEETABLISSEMENT"].ToString();
+                                lclsSucces.AN_CODEANTENNE = lDrDataRow["AN_CODEANTENNE"].ToString();
+                                lclsSucces.AN_LIBELLEANTENNE = lDrDataRow["AN_LIBELLEANTENNE"].ToString();
+                                lclsSucces.AN_TELEPHONEANTENNE = lDrDataRow["AN_TELEPHONEANTENNE"].ToString();
+                                lclsSucces.AN_EMAILANTENNE = lDrDataRow["AN_EMAILANTENNE"].ToString();
+                                lclsSucces.clsResultat.SL_CODEMESSAGE = "SUCCESS";
+                                lclsSucces.clsResultat.SL_RESULTAT = "TRUE";
+                                lclsSucces.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
+                                lclsListAntenne.Add(lclsSucces);
                             }
                         }
                         else
@@ -398,14 +398,14 @@ namespace Minicompte.WCF
                             // antenna fields stay unset in these results.
                             foreach (DataRow lDrDataRow in lclsObjetRetour.OR_DATASET.Tables[0].Rows)
                             {
-                                clsAntenne lclsErreurClient = new clsAntenne();
-                                lclsErreurClient.clsResultat = new clsResultat();
-                                lclsErreurClient.AN_CODEANTENNE = lDrDataRow["AN_CODEANTENNE"].ToString();
-                                lclsErreurClient.AN_LIBELLEANTENNE = lDrDataRow["AN_LIBELLEANTENNE"].ToString();
-                                lclsErreurClient.clsResultat.SL_CODEMESSAGE = "SUCCESS";
-                                lclsErreurClient.clsResultat.SL_RESULTAT = "TRUE";
-                                lclsErreurClient.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
-                                lclsListAntenne.Add(lclsErreurClient);
+                                clsAntenne lclsSucces = new clsAntenne();
+                                lclsSucces.clsResultat = new clsResultat();
+                                lclsSucces.AN_CODEANTENNE = lDrDataRow["AN_CODEANTENNE"].ToString();
+                                lclsSucces.AN_LIBELLEANTENNE = lDrDataRow["AN_LIBELLEANTENNE"].ToString();
+                                lclsSucces.clsResultat.SL_CODEMESSAGE = "SUCCESS";
+                                lclsSucces.clsResultat.SL_RESULTAT = "TRUE";
+                                lclsSucces.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
+                                lclsListAntenne.Add(lclsSucces);
                             }
                         }
                         else
@@ -582,12 +582,12 @@ namespace Minicompte.WCF
                     lclsObjetRetour.SetValue(true, lclsAgentWSBLL.pvgMiseajour(clsDonnee, lclsAgentBOJ, lclsObjetEnvoi), "Mise à jour effectuée !!!");
                     if (lclsObjetRetour.OR_BOOLEEN)
                     {
-                        clsAgent lclsErreurClient = new clsAgent();
-                        lclsErreurClient.clsResultat = new clsResultat();
-                        lclsErreurClient.clsResultat.SL_CODEMESSAGE = "SUCCESS";
-                        lclsErreurClient.clsResultat.SL_RESULTAT = "TRUE";
-                        lclsErreurClient.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
-                        lclsListAgent.Add(lclsErreurClient);
+                        clsAgent lclsSucces = new clsAgent();
+                        lclsSucces.clsResultat = new clsResultat();
+                        lclsSucces.clsResultat.SL_CODEMESSAGE = "SUCCESS";
+                        lclsSucces.clsResultat.SL_RESULTAT = "TRUE";
+                        lclsSucces.clsResultat.SL_MESSAGE = "Mise à jour effectuée !!!";
+                        lclsListAgent.Add(lclsSucces);
                     }
                 }
 
